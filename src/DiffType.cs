@@ -1,0 +1,13 @@
+using System;
+
+namespace RENBEMEX.OMS.Common
+{
+    /// <summary>
+    /// Diff Type
+    /// </summary>
+    public enum DiffType
+    {
+        Add,
+        Remove,
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace RENBEMEX.OMS.Common
+{
+ /// This class generate the stamping numbers for every system
+ public class Stamping1
+ {
+  // Generate the running counter in system
+	 private int m_Counter;
+	 private double intReal;
+	 private DateTime StampDate = DateTime.Now;
+	 private object stamplock=new Object();
+
+	 /// <summary>
+	 /// The starting value is the date as yyyyMMdd followed by a seven-digit counter, so 5 March
+	 /// 2024 with a zero counter gives 202403050000000, and each call to GetCounter adds one.
+	 /// </summary>
+	 public Stamping1(DateTime stampDate,int systemID)
+	 {
+		StampDate = stampDate;
+  int date = Convert.ToInt32(StampDate.ToString("yyyyMMdd"));
+		string hash = date.ToString() + m_Counter.ToString("0000000");
+		intReal = Convert.ToInt64(hash);
+	 }
+	 public double StampNo
+	 {
+		 set
+		 {
+			 // Zero and negative values are ignored, so the current sequence can only be replaced
+			 // by a positive number.
+			 if(value > 0)
+				 intReal =  value;
+		 }
+	 }
+	 public double GetCounter()
+	 {
+		 double stamp;
+   // The increment and the read happen under one lock, so two threads never receive the same
+   // stamp.
+   lock(stamplock)
+   {
+    // generate the stamp number
+    intReal++;
+    stamp = intReal;
+   }
+   return stamp;
+	 }
+ }
+}
