@@ -6,7 +6,7 @@ using System.Collections ;
 namespace RENBEMEX.OMS.Common
 {
 	/// <summary>
-	/// Background checker started on construction. Once a second it signals every Active item whose
+	/// Background checker started on construction. Once a second it signals every Alive item whose
 	/// interval has expired.
 	/// </summary>
 	public class KeepAliveService
@@ -52,7 +52,7 @@ namespace RENBEMEX.OMS.Common
 					   KeepAliveItem ka = (KeepAliveItem) entry.Value ; 
 					   // An item stays eligible and is signalled again on each pass until its
 					   // State changes. OnDead runs under the lock, so Add and Remove wait for it.
-					   if(ka.State == KeepAliveItemState.Active && ka.Expired)
+					   if(ka.State == KeepAliveState.Alive && ka.Expired)
 					   {
 						  ka.OnDead() ;
 					   }
