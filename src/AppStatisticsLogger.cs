@@ -84,6 +84,8 @@ namespace RENBEMEX.OMS.Common
 						m_logString.Append(",");
 					}
 				}
+				m_logWriter.Write (m_logString.ToString ());
+				m_logString.Remove (0,m_logString.Length );
 			}
 		}
 		private int m_Interval;

@@ -64,8 +64,8 @@ namespace RENBEMEX.OMS.Common
 
                 while (true)
                 {
-                    byte[] bData= new byte[594];
-                    int dataRead = m_Reader.Read(bData, 0, 594);
+                    byte[] bData= new byte[m_TypeObjectSize];
+                    int dataRead = m_Reader.Read(bData, 0, m_TypeObjectSize);
 
                     if (dataRead == 0)
                         break;

@@ -691,10 +691,9 @@ namespace RENBEMEX.OMS.Common {
     /// <param name="m_ProcessName">Name of the process</param>
     /// <returns>string</returns>
     public string GetHostPerformanceCounterInformation(string m_ProcessName) {
-      // The process name is fixed in the call, and the m_ProcessName argument is not used.
-      double handleCounter = GetHandleCount("PSCUI.exe");
+      double handleCounter = GetHandleCount(m_ProcessName);
 
-      double threadCounter = GetThreadCount("PSCUI.exe");
+      double threadCounter = GetThreadCount(m_ProcessName);
 
       double totalThreadCounter = GetTotalThreadCount();
 
@@ -735,15 +734,15 @@ namespace RENBEMEX.OMS.Common {
     public string GetProcessPerformanceCounterInformation(string m_ProcessName) {
       // Each getter below reconfigures the shared counter, so every rate value here is a first
       // sample.
-      double pid = GetProcessID("PSCUI.exe");
-      double pageFaults = GetPageFaults("PSCUI.exe");
-      double workingSet = GetWorkingSet("PSCUI.exe");
-      double peakWorkingSet = GetWorkingSetPeak("PSCUI.exe");
-      double pagedPool = GetPoolPagedBytes("PSCUI.exe");
-      double nonPagedPool = GetPoolNonPagedBytes("PSCUI.exe");
-      double pageFileSize = GetPageFileBytes("PSCUI.exe");
+      double pid = GetProcessID(m_ProcessName);
+      double pageFaults = GetPageFaults(m_ProcessName);
+      double workingSet = GetWorkingSet(m_ProcessName);
+      double peakWorkingSet = GetWorkingSetPeak(m_ProcessName);
+      double pagedPool = GetPoolPagedBytes(m_ProcessName);
+      double nonPagedPool = GetPoolNonPagedBytes(m_ProcessName);
+      double pageFileSize = GetPageFileBytes(m_ProcessName);
 
-      double threadCounter = GetThreadCount("PSCUI.exe"); 
+      double threadCounter = GetThreadCount(m_ProcessName); 
 
       // The labels do not all match their values. "ProcessCount" holds the working set, and the
       // thread count read above is not output.

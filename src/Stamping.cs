@@ -105,7 +105,7 @@ namespace RENBEMEX.OMS.Common {
         /// comparisons.
         /// </summary>
         public static double GetOrderEvaluator(DateTime dateTime, int sysID) {
-            if (sysID < 1 && sysID >= 100)
+            if (sysID < 1 || sysID >= 100)
                 throw new OMSException("Invalid SystemID." +
                     "Please specify between 1 and 99 inclusive.");
 

@@ -134,7 +134,7 @@ namespace RENBEMEX.OMS.Common {
         /// </summary>
         public static double GetOrderEvaluator(DateTime dateTime,
             int settlementNo, int sysID) {
-            if (sysID < 0 && sysID >= 100)
+            if (sysID < 0 || sysID >= 100)
                 throw new OMSException("Invalid SystemID." +
                     "Please specify between 0 and 99 inclusive.");
 
