@@ -188,7 +188,7 @@ namespace SqlServerStandIn
 					}
 					int length = Math.Min(data.Length, Size);
 					writer.UShort(length);
-					writer.Bytes(length == data.Length ? data : new List<byte>(data).GetRange(0, length).ToArray());
+					writer.Bytes(data, length);
 					return;
 			}
 		}

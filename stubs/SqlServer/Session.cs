@@ -55,7 +55,7 @@ namespace SqlServerStandIn
 		private static void PreLogin(TdsWriter reply)
 		{
 			// options: VERSION, ENCRYPTION (2: not supported), INSTOPT, THREADID, MARS, then their data
-			byte[][] options = { new byte[] { 16, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[4], new byte[] { 0 } };
+			byte[][] options = { Tds.Version.Concat(new byte[2]).ToArray(), new byte[] { 2 }, new byte[] { 0 }, new byte[4], new byte[] { 0 } };
 			int offset = options.Length * 5 + 1;
 			for (int i = 0; i < options.Length; i++)
 			{
@@ -92,7 +92,7 @@ namespace SqlServerStandIn
 			reply.Byte(1);
 			reply.Bytes(new byte[] { 0x74, 0x00, 0x00, 0x04 });
 			reply.BVarChar(program);
-			reply.Bytes(new byte[] { 16, 0, 0x07, 0xD0 });
+			reply.Bytes(Tds.Version);
 			reply.Done(Tds.Done, 0, 0);
 		}
 
@@ -156,18 +156,12 @@ namespace SqlServerStandIn
 			reply.Done(Tds.DoneProc, ok ? (ushort)0 : Tds.DoneError, 0);
 		}
 
-		private static string Unquote(string name)
-		{
-			string last = name.Split('.').Last().Trim();
-			return last.StartsWith("[") ? last.Substring(1, last.Length - 2) : last;
-		}
-
 		private bool RunProcedure(string procedure, List<KeyValuePair<string, object>> given, TdsWriter reply)
 		{
 			string parameterList = null, body = null;
 			using (SqliteCommand find = new SqliteCommand("select parameters, body from " + ProcedureTable + " where name = @name", m_Database))
 			{
-				find.Parameters.AddWithValue("@name", Unquote(procedure));
+				find.Parameters.AddWithValue("@name", SqlText.Unquote(procedure));
 				using (SqliteDataReader reader = find.ExecuteReader())
 					if (reader.Read())
 					{
@@ -265,7 +259,7 @@ namespace SqlServerStandIn
 			}
 			Match block = Regex.Match(body, @"^\s*BEGIN\b(?<inner>.*)\bEND\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			Dictionary<string, object> row = new Dictionary<string, object>();
-			row["@name"] = Unquote(name);
+			row["@name"] = SqlText.Unquote(name);
 			row["@parameters"] = string.Join("\n", parameters);
 			row["@body"] = block.Success ? block.Groups["inner"].Value : body;
 			if (SqlText.Statements((string)row["@body"]).Count == 0)

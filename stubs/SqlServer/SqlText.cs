@@ -80,7 +80,13 @@ namespace SqlServerStandIn
 			Match match = Regex.Match(statement, @"\bFROM\s+((?:\[[^\]]+\]|\w+)(?:\s*\.\s*(?:\[[^\]]+\]|\w+))*)\s*(?:WHERE\b|ORDER\b|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			if (!match.Success || Regex.IsMatch(statement, @"\bJOIN\b", RegexOptions.IgnoreCase))
 				return null;
-			string[] parts = match.Groups[1].Value.Split('.');
+			return Unquote(match.Groups[1].Value);
+		}
+
+		/// <summary>The last part of a (possibly schema qualified) name, without its brackets.</summary>
+		public static string Unquote(string name)
+		{
+			string[] parts = name.Split('.');
 			string last = parts[parts.Length - 1].Trim();
 			return last.StartsWith("[") ? last.Substring(1, last.Length - 2).Replace("]]", "]") : last;
 		}

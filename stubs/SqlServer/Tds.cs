@@ -22,6 +22,8 @@ namespace SqlServerStandIn
 
 		/// <summary>Latin1_General_CI_AS, the collation sent with every character type.</summary>
 		public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+		/// <summary>The server version the stand-in reports: 16.0.2000.</summary>
+		public static readonly byte[] Version = { 16, 0, 0x07, 0xD0 };
 		public static readonly Encoding SingleByte = Encoding.GetEncoding(28591);
 		public static readonly DateTime BaseDate = new DateTime(1900, 1, 1);
 	}
@@ -281,7 +283,12 @@ namespace SqlServerStandIn
 
 		public void Bytes(byte[] value)
 		{
-			m_Data.Write(value, 0, value.Length);
+			Bytes(value, value.Length);
+		}
+
+		public void Bytes(byte[] value, int count)
+		{
+			m_Data.Write(value, 0, count);
 		}
 
 		public void UShort(int value)
