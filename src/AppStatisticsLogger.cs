@@ -34,7 +34,10 @@ namespace RENBEMEX.OMS.Common
 			if(m_MessageQueues !=null)
 			{
 				foreach( string msg in m_MessageQueues)
-				m_logString.Append(msg );			
+				{
+					m_logString.Append(msg );
+					m_logString.Append(",");
+				}
 			}			
 			// The header goes out before the buffer is cleared, so each sample row starts from an
 			// empty builder.

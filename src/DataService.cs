@@ -90,12 +90,12 @@ namespace RENBEMEX.OMS.Common
 
       if (index >= 0)
       {
-        // On a hit, entries after the found one are returned, skipping any whose comparer is the
-        // very same object. The comparison is by reference, not by value.
+        // On a hit, entries after the found one are returned, skipping any whose key equals the
+        // search key.
         for (int i = index + 1; i < msgStore.Store.Count(); i++)
         {
           msgHolder = (MessageHolder)msgStore.Store[i];
-          if (msgHolder.ComparerObject != comparerObject)
+          if (msgHolder.ComparerObject.CompareTo(comparerObject) != 0)
             arrayList.Add(msgHolder.MessageObject);
         }
       }
@@ -134,12 +134,11 @@ namespace RENBEMEX.OMS.Common
       if (index >= 0)
       {
         // BinarySearch may land on any of several equal keys, so the loop steps back to the first
-        // one before the run. The loop compares references, so equal but distinct keys end the
-        // walk.
+        // one before the run.
         for (; index >= 0; index--)
         {
           msgHolder = (MessageHolder)msgStore.Store[index];
-          if (msgHolder.ComparerObject != comparerObject)
+          if (msgHolder.ComparerObject.CompareTo(comparerObject) != 0)
             break;
         }
 
@@ -185,7 +184,7 @@ namespace RENBEMEX.OMS.Common
         for (; index >= 0; index--)
         {
           msgHolder = (MessageHolder)msgStore.Store[index];
-          if (msgHolder.ComparerObject != comparerObject)
+          if (msgHolder.ComparerObject.CompareTo(comparerObject) != 0)
             break;
         }
         for (int i = index + 1; i < msgStore.Store.Count(); i++)

@@ -227,6 +227,7 @@ namespace RENBEMEX.OMS.Common
 				{
 
 					GetMembersToDisplay(propType,list,stringArr);
+					index = list.Count;
 				}
 				else if(!attrib.IgnoreStatus)
 				{

@@ -885,7 +885,14 @@ namespace RENBEMEX.OMS.Common
 		/// </summary>
 		public void StopListening() 
 		{
-
+			lock (m_LockObject)
+			{
+				if (m_Thread!=null && !ThreadFactory.Instance.IsDisposed)
+				{
+					ThreadFactory.Instance.FreeThread(m_Thread);
+				}
+				m_Thread=null;
+			}
 		}
 
 

@@ -25,9 +25,9 @@ namespace RENBEMEX.OMS.Common
 
             try
             {
-                FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
 
-                MiniDumpWriteDump(
+                iResult.Success = MiniDumpWriteDump(
                     Process.GetCurrentProcess().Handle,
                     Process.GetCurrentProcess().Id,
                     fs.SafeFileHandle.DangerousGetHandle(),
@@ -39,7 +39,7 @@ namespace RENBEMEX.OMS.Common
                     MINIDUMP_TYPE.MiniDumpWithPrivateReadWriteMemory |
                     MINIDUMP_TYPE.MiniDumpWithFullMemoryInfo |
                     MINIDUMP_TYPE.MiniDumpWithThreadInfo, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-                iResult.Success = true;
+                fs.Close();
             }
             catch (Exception exp)
             {

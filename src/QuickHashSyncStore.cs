@@ -42,6 +42,10 @@ namespace RENBEMEX.OMS.Common {
         }
 
         private void ClearQuickList() {
+            for (int i = 0; i < quickList.Length; i++) {
+                quickList[i] = null;
+            }
+            currentQuickPos = -1;
         }
 
         /// <summary>
@@ -126,10 +130,10 @@ namespace RENBEMEX.OMS.Common {
                 else
                     return null;
             }
-            // Setting through the indexer adds or replaces without touching the quick list.
             set {
                 rwlStore.AcquireWriterLock(-1);
                 try {
+                    ClearQuickList();
                     m_StoreItemList[key] = value;
                 }
                 finally {
@@ -156,8 +160,6 @@ namespace RENBEMEX.OMS.Common {
             rwlStore.AcquireReaderLock(-1);
             try {
                 retItem = SearchQuickList(key);
-                // Entries removed, replaced or cleared in the hashtable stay in the quick list, so
-                // Get can return an item the store no longer holds.
                 if (retItem == null) {
                     retItem = m_StoreItemList[key];
                     if (retItem != null) {
@@ -224,6 +226,7 @@ namespace RENBEMEX.OMS.Common {
         public virtual void Remove(object key) {
             rwlStore.AcquireWriterLock(-1);
             try {
+                ClearQuickList();
                 m_StoreItemList.Remove(key);
             }
             finally {
@@ -234,6 +237,7 @@ namespace RENBEMEX.OMS.Common {
         public void Clear() {
             rwlStore.AcquireWriterLock(-1);
             try {
+                ClearQuickList();
                 m_StoreItemList.Clear();
             }
             finally {

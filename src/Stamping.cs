@@ -128,7 +128,7 @@ namespace RENBEMEX.OMS.Common {
                 double ordEval = double.Parse(GetOrderEvaluator(dateTime, sysID).ToString().Substring(0, 7));
                 double ordNo = double.Parse(orderNumber.ToString().Substring(0, 7));
 
-                return ((ordEval > ordNo) ? ordEval : orderNumber);
+                return ((ordEval > ordNo) ? GetOrderEvaluator(dateTime, sysID) : orderNumber);
             }
             catch (Exception exc) {
                 throw exc;

@@ -44,11 +44,15 @@ namespace RENBEMEX.OMS.Common
 
 
         /// <summary>
-        /// Equality compares the wrapped key against a raw T, not against another UniqueDescriptor,
-        /// so two descriptors holding equal keys are not equal to each other.
+        /// Equality compares the wrapped key against a raw T or against another UniqueDescriptor's key.
         /// </summary>
         public override bool Equals(object obj)
         {
+            if (obj is UniqueDescriptor<T>)
+            {
+                obj = ((UniqueDescriptor<T>)obj).m_Key;
+            }
+
             if (obj == null || !(obj is T))
             {
                 return false;

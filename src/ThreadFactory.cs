@@ -151,7 +151,7 @@ namespace RENBEMEX.OMS.Common
             {
                 // Each entry reads like "Thread0: Feed_12345678_Running"; the name already carries
                 // its own hash suffix.
-                threadsdetails[i] = "Thread" + i.ToString() + ": " + threads[i].Name + "_" + Enum.GetName(typeof(System.Threading.ThreadState), threads[i].ThreadState);
+                threadsdetails[i] = "Thread" + i.ToString() + ": " + threads[i].Name + "_" + threads[i].ThreadState.ToString();
             }
             return threadsdetails;
         }

@@ -56,10 +56,7 @@ namespace RENBEMEX.OMS.Common {
         /// </summary>
         /// <returns>The incremented counter value.</returns>
         private int IncrementTheCounter() {
-            // The value is read again after the increment, so another thread's increment can
-            // return the same number twice; the Increment result is not used.
-            System.Threading.Interlocked.Increment(ref number);
-            return number;
+            return System.Threading.Interlocked.Increment(ref number);
         }
 
         /// <summary>

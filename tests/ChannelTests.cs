@@ -91,6 +91,28 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void StopListeningLeavesMessagesInTheQueueUntilListeningAgain()
+		{
+			MSMQChannel channel = new MSMQChannel(new MSMQChannelKey(NewQueuePath()), true);
+			Collector collector = new Collector();
+			channel.ReceiveSubscriber = collector;
+			Assert.True(channel.StartListening().Success);
+			channel.Send(Encoding.ASCII.GetBytes("first"));
+			Assert.True(TestFiles.WaitFor(() => { lock (collector.Received) return collector.Received.Count == 1; }, 5000));
+
+			channel.StopListening();
+			channel.Send(Encoding.ASCII.GetBytes("while stopped"));
+			Thread.Sleep(500);
+			Assert.Equal(1, channel.Count);
+			Assert.True(channel.StartListening().Success);
+			channel.Send(Encoding.ASCII.GetBytes("again"));
+
+			Assert.True(TestFiles.WaitFor(() => { lock (collector.Received) return collector.Received.Count == 3; }, 5000));
+			Assert.Equal(new[] { "first", "while stopped", "again" }, collector.Received);
+			channel.Free();
+		}
+
+		[Fact]
 		public void GroupAddsFindsSendsAndFreesChannels()
 		{
 			Collector collector = new Collector();

@@ -62,6 +62,10 @@ namespace RENBEMEX.OMS.Common.Tests
 			UniqueNess uniqueness = UniqueNess.instance;
 			int first = uniqueness.GetUniqueID();
 			Assert.Equal(first + 1, uniqueness.GetUniqueID());
+			// eight threads at once never get the same id
+			int[] ids = new int[80000];
+			Parallel.For(0, ids.Length, i => ids[i] = uniqueness.GetUniqueID());
+			Assert.Equal(ids.Length, ids.Distinct().Count());
 			uniqueness.UniqueNumber = 99998;
 			Assert.Equal(99999, uniqueness.GetUniqueID());
 			Assert.Equal(-1, uniqueness.GetUniqueID());
@@ -157,6 +161,17 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.False(methods.HasSpecialChars((byte[])null));
 			Assert.True(methods.IsSpecialChar('|'));
 			Assert.False(methods.IsSpecialChar('a'));
+		}
+
+		[Fact]
+		public void RoundKeepsTheSignOfNegatives()
+		{
+			long value = -17;
+			Methods.Round(ref value, 5);
+			Assert.Equal(-15, value);
+			value = -18;
+			Methods.Round(ref value, 5);
+			Assert.Equal(-20, value);
 		}
 
 		[Fact]

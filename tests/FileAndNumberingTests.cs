@@ -44,6 +44,14 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.Throws<OMSException>(() => Stamping2.GetOrderEvaluator(DateTime.Today, 1, 100));
 			Assert.Throws<OMSException>(() => Stamping2.GetOrderEvaluator(DateTime.Today, 1, -1));
 		}
+
+		[Fact]
+		public void ANumberFromAnEarlierDayGivesWayToTheDaysEvaluator()
+		{
+			DateTime date = new DateTime(2026, 12, 14, 10, 0, 0);
+
+			Assert.Equal(420984500000000d, Stamping.GetOrderNumberAfterCompare(date, 42, 420984400000077d));
+		}
 	}
 
 	public class StatisticsLoggerTests
@@ -67,6 +75,16 @@ namespace RENBEMEX.OMS.Common.Tests
 			// one row a sample, five values each (Mono's process counters mostly read 0)
 			Assert.Matches(@"^(-?[\d.E+]+, ){5}\r?$", lines[2]);
 			Assert.Matches(@"^(-?[\d.E+]+, ){5}\r?$", lines[3]);
+		}
+
+		[Fact]
+		public void HeaderSeparatesTheQueueNames()
+		{
+			string file = Path.Combine(TestFiles.NewFolder(), "stats.log");
+			new AppStatisticsLogger(file, 100, new[] { "orders", "fills", "cancels" });
+
+			Assert.True(TestFiles.WaitFor(() => TestFiles.ReadShared(file).Contains("cancels"), 5000));
+			Assert.Contains("% Time In GC, orders,fills,cancels,", TestFiles.ReadShared(file));
 		}
 	}
 }

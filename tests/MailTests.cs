@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using RENBEMEX.Mail.Protocol;
 using Xunit;
 
@@ -87,6 +88,15 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.Null(m_Response.Error);
 			Assert.Equal(signature.UniqueID, m_Response.UserState);
 			Assert.Contains("Order 17 filled", ReceivedMail(signature.EmailSubject));
+		}
+
+		[Fact]
+		public void SignaturesTakenAtOnceHaveDistinctIds()
+		{
+			long[] ids = new long[96000];
+			Parallel.For(0, ids.Length, i => ids[i] = EmailMessageFactory.Instance.GetEmailSignature().UniqueID);
+
+			Assert.Equal(ids.Length, ids.Distinct().Count());
 		}
 
 		[Fact]

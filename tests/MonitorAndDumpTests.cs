@@ -52,6 +52,24 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void ADumpReplacesALargerFileAndCanBeTakenAgain()
+		{
+			string file = Path.Combine(TestFiles.NewFolder(), "process.dmp");
+			using (FileStream old = File.Create(file))
+				old.SetLength(1L << 32);
+
+			Assert.True(ProcessDumpGenerator.GenerateDumpFile(file).Success);
+			Assert.True(ProcessDumpGenerator.GenerateDumpFile(file).Success);
+			Assert.InRange(new FileInfo(file).Length, 1, (1L << 32) - 1);
+		}
+
+		[Fact]
+		public void ADumpThatCannotBeWrittenIsNoSuccess()
+		{
+			Assert.False(ProcessDumpGenerator.GenerateDumpFile("/dev/full").Success);
+		}
+
+		[Fact]
 		public void DumpIntoAMissingFolderFailsWithTheException()
 		{
 			string file = Path.Combine(TestFiles.NewFolder(), "missing", "process.dmp");

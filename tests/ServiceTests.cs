@@ -43,6 +43,20 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void KeysAreComparedByValueNotByReference()
+		{
+			DataService service = new DataService();
+			service.AddMessageStore(typeof(Fill));
+			foreach (int key in new[] { 1010, 1025, 1040, 1040, 1055 })
+				service.Add(new Fill("f" + key), key);
+
+			Func<object[], string> ids = items => string.Join(",", ((Fill[])items).Select(f => f.Id));
+			Assert.Equal("f1040,f1040,f1055", ids(service.GetFrom(typeof(Fill), 1040)));
+			Assert.Equal("f1040,f1040,f1055", ids(service.GetListFrom(typeof(Fill), 1040).GetItemList()));
+			Assert.Equal("f1055", ids(service.Get(typeof(Fill), 1040)));
+		}
+
+		[Fact]
 		public void AnUnknownTypeGivesAnEmptyTypedArray()
 		{
 			DataService service = new DataService();
@@ -85,6 +99,22 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.False(container.Contains(a));
 			Assert.Equal("B", (string)b);
 		}
+
+		[Fact]
+		public void ANewDescriptorOfTheSameKeyFindsTheEntry()
+		{
+			FillContainer container = new FillContainer();
+			Fill c = new Fill("c"), c2 = new Fill("c2");
+
+			Assert.True(container.Add("C-100", c));
+			Assert.False(container.Add("C-100", c2));
+			Assert.Same(c, container.Get("C-100"));
+			Assert.True(container.Contains("C-100"));
+			Assert.True(container.Update("C-100", c2));
+			Assert.Same(c2, container.Get("C-100"));
+			Assert.True(container.Remove("C-100"));
+			Assert.Empty(container.Get());
+		}
 	}
 
 	public class ThreadFactoryTests
@@ -103,6 +133,15 @@ namespace RENBEMEX.OMS.Common.Tests
 			ThreadFactory.Instance.FreeThread(thread);
 			Assert.True(thread.Join(5000));
 			Assert.DoesNotContain(ThreadFactory.Instance.GetThreadDetails(), d => d.Contains(thread.Name));
+		}
+
+		[Fact]
+		public void DetailsShowACombinedThreadState()
+		{
+			Thread thread = ThreadFactory.Instance.GetNewThread(() => { }, "J6 idle");
+
+			Assert.Contains(ThreadFactory.Instance.GetThreadDetails(), d => d.EndsWith(": " + thread.Name + "_Background, Unstarted"));
+			ThreadFactory.Instance.FreeThread(thread);
 		}
 	}
 

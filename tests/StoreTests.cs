@@ -86,6 +86,23 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void QuickStoreForgetsWhatIsReplacedRemovedOrCleared()
+		{
+			IStoreDict store = StoreFactory.CreateQuickHashSyncStore("q", typeof(StoredOrder), 4);
+			StoredOrder a = new StoredOrder("A", 1), a2 = new StoredOrder("A", 2);
+			store.Add("A1", a);
+			Assert.Same(a, store.Get("A1"));
+			store["A1"] = a2;
+			Assert.Same(a2, store.Get("A1"));
+			store.Remove("A1");
+			Assert.Null(store.Get("A1"));
+			store.Add("A1", a);
+			Assert.Same(a, store.Get("A1"));
+			store.Clear();
+			Assert.Null(store.Get("A1"));
+		}
+
+		[Fact]
 		public void SynchronizedArrayStoreIsRefused()
 		{
 			Assert.Null(StoreFactory.CreateArrayDictStore("s", true, 4));

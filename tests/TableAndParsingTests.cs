@@ -91,6 +91,22 @@ namespace RENBEMEX.OMS.Common.Tests
 		public double Price { get; set; }
 	}
 
+	public class QuoteSide
+	{
+		[PropertyUsage]
+		public double Bid { get; set; }
+		[PropertyUsage]
+		public double Ask { get; set; }
+	}
+
+	public class Quote
+	{
+		[PropertyUsage(IsNested = true)]
+		public QuoteSide Side { get; set; }
+		[PropertyUsage]
+		public string Symbol { get; set; }
+	}
+
 	public class DescribedOrder
 	{
 		[PropertyUsage(Position = 3)]
@@ -131,6 +147,15 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.Null(DataTableManupilator.FetchDataRow(table, new NameValuePair("Qty", 10L)));
 			DataTableManupilator.RemoveRow(found, table);
 			Assert.Equal(1, table.Rows.Count);
+		}
+
+		[Fact]
+		public void MembersAfterANestedOneKeepTheirOrder()
+		{
+			DataTable table = new DataTable();
+			DataTableManupilator.InitializeDataColumns(table, typeof(Quote));
+
+			Assert.Equal(new[] { "Bid", "Ask", "Symbol" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 		}
 
 		[Fact]

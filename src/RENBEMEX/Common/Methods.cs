@@ -50,18 +50,18 @@ namespace RENBEMEX.Common
             {
                 //performance with short : 1.2 sec
                 nTotalToUse = Math.Abs((short)(nValue % nMultiplier));
+                // A negative value is rounded by its size and keeps its sign.
+                int nSign = nValue < 0 ? -1 : 1;
 
                 //if the remainder is more than half of the multiplier,
                 //round up to the next multiple, otherwise round down
 
                 if (nTotalToUse > nMultiplier / 2)
                 {
-                    // For negatives the remainder's size is used; -17 with multiplier 5 gives
-                    // remainder 2, so -19.
-                    nValue      = nValue + (nMultiplier - nTotalToUse);
+                    nValue      = nValue + nSign * (nMultiplier - nTotalToUse);
                     return;
                 }
-                nValue      = nValue - nTotalToUse;
+                nValue      = nValue - nSign * nTotalToUse;
             }
         }
 

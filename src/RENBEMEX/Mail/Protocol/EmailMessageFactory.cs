@@ -48,11 +48,8 @@ namespace RENBEMEX.Mail.Protocol
 
         protected long GenerateMessageId()
         {
-            // Thread safe increment.
-            System.Threading.Interlocked.Increment(ref Counter);
-
-            // Return the Unique id.
-            return Counter;
+            // Thread safe increment; its result is the unique id.
+            return System.Threading.Interlocked.Increment(ref Counter);
         }
 
         public EmailSignature GetEmailSignature()
