@@ -291,10 +291,7 @@ namespace RENBEMEX.OMS.Common
 		/// </summary>
 		public void Free()
 		{
-			if (m_Thread!=null && !ThreadFactory.Instance.IsDisposed)
-			{
-				ThreadFactory.Instance.FreeThread(m_Thread);
-			}
+			StopListening();
 
 			m_ReceiveSubscriber=null;
 			if (m_MessageQueue!=null)

@@ -42,9 +42,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         private void ClearQuickList() {
-            for (int i = 0; i < quickList.Length; i++) {
-                quickList[i] = null;
-            }
+            Array.Clear(quickList, 0, quickList.Length);
             currentQuickPos = -1;
         }
 

@@ -125,10 +125,11 @@ namespace RENBEMEX.OMS.Common {
             try {
                 // Compares the first seven digits of each value's text, which covers the system
                 // and day fields only when the system ID has two digits.
-                double ordEval = double.Parse(GetOrderEvaluator(dateTime, sysID).ToString().Substring(0, 7));
+                double orderEvaluator = GetOrderEvaluator(dateTime, sysID);
+                double ordEval = double.Parse(orderEvaluator.ToString().Substring(0, 7));
                 double ordNo = double.Parse(orderNumber.ToString().Substring(0, 7));
 
-                return ((ordEval > ordNo) ? GetOrderEvaluator(dateTime, sysID) : orderNumber);
+                return ((ordEval > ordNo) ? orderEvaluator : orderNumber);
             }
             catch (Exception exc) {
                 throw exc;

@@ -20,6 +20,11 @@ namespace RENBEMEX.OMS.Common.Tests
 
 	public class DataServiceTests
 	{
+		static string Ids(object[] items)
+		{
+			return string.Join(",", ((Fill[])items).Select(f => f.Id));
+		}
+
 		[Fact]
 		public void MessagesComeBackByTypeInComparerOrder()
 		{
@@ -31,15 +36,14 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.True(service.Add(new Fill("c"), t3));
 			Assert.False(service.Add("no store for strings", t1));
 
-			Func<object[], string> ids = items => string.Join(",", ((Fill[])items).Select(f => f.Id));
-			Assert.Equal("a,b,c", ids(service.Get(typeof(Fill))));
-			Assert.Equal("c", ids(service.Get(typeof(Fill), t2)));
-			Assert.Equal("b,c", ids(service.Get(typeof(Fill), 15)));
-			Assert.Equal("b,c", ids(service.GetFrom(typeof(Fill), t2)));
-			Assert.Equal("c", ids(service.GetFrom(typeof(Fill), 25)));
-			Assert.Equal("", ids(service.GetFrom(typeof(Fill), 35)));
+			Assert.Equal("a,b,c", Ids(service.Get(typeof(Fill))));
+			Assert.Equal("c", Ids(service.Get(typeof(Fill), t2)));
+			Assert.Equal("b,c", Ids(service.Get(typeof(Fill), 15)));
+			Assert.Equal("b,c", Ids(service.GetFrom(typeof(Fill), t2)));
+			Assert.Equal("c", Ids(service.GetFrom(typeof(Fill), 25)));
+			Assert.Equal("", Ids(service.GetFrom(typeof(Fill), 35)));
 			IStoreList list = service.GetListFrom(typeof(Fill), t2);
-			Assert.Equal("b,c", ids(list.GetItemList()));
+			Assert.Equal("b,c", Ids(list.GetItemList()));
 		}
 
 		[Fact]
@@ -50,10 +54,9 @@ namespace RENBEMEX.OMS.Common.Tests
 			foreach (int key in new[] { 1010, 1025, 1040, 1040, 1055 })
 				service.Add(new Fill("f" + key), key);
 
-			Func<object[], string> ids = items => string.Join(",", ((Fill[])items).Select(f => f.Id));
-			Assert.Equal("f1040,f1040,f1055", ids(service.GetFrom(typeof(Fill), 1040)));
-			Assert.Equal("f1040,f1040,f1055", ids(service.GetListFrom(typeof(Fill), 1040).GetItemList()));
-			Assert.Equal("f1055", ids(service.Get(typeof(Fill), 1040)));
+			Assert.Equal("f1040,f1040,f1055", Ids(service.GetFrom(typeof(Fill), 1040)));
+			Assert.Equal("f1040,f1040,f1055", Ids(service.GetListFrom(typeof(Fill), 1040).GetItemList()));
+			Assert.Equal("f1055", Ids(service.Get(typeof(Fill), 1040)));
 		}
 
 		[Fact]
