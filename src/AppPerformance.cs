@@ -285,6 +285,10 @@ namespace RENBEMEX.OMS.Common
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                // A counter opened here but not cached is closed again.
+                if (performanceCounter != null)
+                    performanceCounter.Dispose();
+                performanceCounter = null;
             }
             return performanceCounter;
         }
@@ -375,20 +379,17 @@ namespace RENBEMEX.OMS.Common
 
             PerformanceCounterCategory category = new PerformanceCounterCategory(this.Category);
             InstanceDataCollectionCollection collectionCollection = category.ReadCategory();
-            for (int i = 0; i < collectionCollection.Count; i++)
+            InstanceDataCollection[] collectionArray = new InstanceDataCollection[collectionCollection.Values.Count];
+            collectionCollection.Values.CopyTo(collectionArray, 0);
+            for (int j = 0; j < collectionArray.Length; j++)
             {
-                InstanceDataCollection[] collectionArray = new InstanceDataCollection[collectionCollection.Values.Count];
-                collectionCollection.Values.CopyTo(collectionArray, 0);
-                for (int j = 0; j < collectionArray.Length; j++)
+                InstanceData[] dataArray = new InstanceData[collectionArray[j].Values.Count];
+                collectionArray[j].Values.CopyTo(dataArray, 0);
+                for (int k = 0; k < dataArray.Length; k++)
                 {
-                    InstanceData[] dataArray = new InstanceData[collectionArray[j].Values.Count];
-                    collectionArray[j].Values.CopyTo(dataArray, 0);
-                    for (int k = 0; k < dataArray.Length; k++)
-                    {
-                        counterValues = counterValues + collectionArray[j].CounterName + "_" + dataArray[k].InstanceName + "=" + dataArray[k].RawValue + "|";
-                    }
-
+                    counterValues = counterValues + collectionArray[j].CounterName + "_" + dataArray[k].InstanceName + "=" + dataArray[k].RawValue + "|";
                 }
+
             }
             return counterValues;
         }

@@ -51,6 +51,7 @@ namespace RENBEMEX.OMS.Common
 			// Interval.
 			m_ResetEvent =new AutoResetEvent (false);	
 			m_thread = new Thread(new ThreadStart(LogWriteMethod));
+			m_thread.IsBackground = true;
 			m_thread.Start();
 		}
 		public void Stop()

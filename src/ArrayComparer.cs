@@ -47,9 +47,8 @@ namespace RENBEMEX.OMS.Common
 
 			foreach(Object item in array)
 			{
-				// Elements are compared with Equals, so a null element in the scanned array throws
-				// NullReferenceException.
-				if(item.Equals(o))
+				// Elements are compared with Equals; a null element matches only null.
+				if(Object.Equals(item, o))
 					return true;
 			}
 			return false;

@@ -545,8 +545,9 @@ namespace RENBEMEX.OMS.Common
                         }
                         #endregion
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        System.Console.WriteLine(OMSException.Format(e));
                     }
                 }
 

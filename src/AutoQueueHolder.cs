@@ -79,6 +79,8 @@ namespace RENBEMEX.OMS.Common
 
         public void Dispose()
         {
+            if (m_IsDisposed)
+                return;
             m_IsDisposed = true;
             AutoQueue[] autoqueues= (AutoQueue[]) queueHolder.GetItemList();
             foreach (AutoQueue autoqueue in autoqueues)

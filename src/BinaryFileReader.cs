@@ -53,7 +53,7 @@ namespace RENBEMEX.OMS.Common
 
         /// <summary>
         /// Rereads the whole file from the start on every call. The result array has the record
-        /// type as its element type, so a value type makes the cast to object[] fail.
+        /// type as its element type for a class; a struct record comes back boxed in an object[].
         /// </summary>
         object[] IFileReader.Read()
         {
@@ -69,11 +69,10 @@ namespace RENBEMEX.OMS.Common
 				{
 					byte[] byteArray = new byte[m_TypeObjectSize];
 
-					// A short read at the end of the file leaves zero bytes in the rest of the
-					// buffer, and that partial record is still converted and added.
+					// A short read at the end of the file is a partial record, and it ends the read.
 					int bytesRead = m_Reader.Read(byteArray, 0, m_TypeObjectSize);
                     
-					if (bytesRead == 0) break;
+					if (bytesRead < m_TypeObjectSize) break;
 
 					totalByteCount += bytesRead;
 
@@ -82,7 +81,7 @@ namespace RENBEMEX.OMS.Common
 					itemList.Add(o);
 				}
                 object[] list;
-                list = (object[])Array.CreateInstance(m_DataType, itemList.Count);
+                list = m_DataType.IsValueType ? new object[itemList.Count] : (object[])Array.CreateInstance(m_DataType, itemList.Count);
 				itemList.CopyTo(list);
 				return list;
 			}

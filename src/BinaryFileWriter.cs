@@ -21,10 +21,10 @@ namespace RENBEMEX.OMS.Common
         {
             m_FileName = fileName;
             
-            // GetDirectoryName gives an empty string for a bare file name, and
-            // Directory.Exists("") is false, so CreateDirectory("") then throws.
-            if(!Directory.Exists(Path.GetDirectoryName(m_FileName))){
-                Directory.CreateDirectory(Path.GetDirectoryName(m_FileName));
+            // The folder comes from the full path, so a bare file name is written in the current
+            // folder.
+            if(!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(m_FileName)))){
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_FileName)));
             }
             m_FileStream = new FileStream(m_FileName, FileMode.OpenOrCreate, FileAccess.Write);
             m_Writer = new BinaryWriter(m_FileStream);
@@ -39,7 +39,7 @@ namespace RENBEMEX.OMS.Common
             int size = Marshal.SizeOf(o);
             byte[] byteArray = new byte[size];
             IntPtr ptr = Marshal.AllocCoTaskMem(size);
-            Marshal.StructureToPtr(o, ptr, true);
+            Marshal.StructureToPtr(o, ptr, false);
             Marshal.Copy(ptr, byteArray, 0, size);
             Marshal.FreeCoTaskMem(ptr);
             return byteArray;

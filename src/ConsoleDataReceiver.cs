@@ -28,6 +28,14 @@ namespace RENBEMEX.OMS.Common
 		{ 
 			OnDataOut(s,false); 
 		}
+		public override void Write(char c) 
+		{ 
+			OnDataOut(c.ToString(),false); 
+		}
+		public override void WriteLine() 
+		{ 
+			OnDataOut("",true); 
+		}
 		public void OnDataOut(string s,bool newline)
 		{ 
 			m_queue.Add(new  ConsoleDataArgs(s,newline),PRIORITY.NORMAL);
@@ -35,9 +43,10 @@ namespace RENBEMEX.OMS.Common
 
 		public void RaiseEvent(ConsoleDataArgs args) 
 		{ 
-			if (DataOut!= null) 
+			EventHandler dataOut = DataOut;
+			if (dataOut!= null) 
 			{ 
-				DataOut(this,args); 
+				dataOut(this,args); 
 			} 
 		}
 

@@ -312,6 +312,9 @@ namespace RENBEMEX.OMS.Common
    adapterObj.SelectCommand = commandObj;
 
    SqlCommandBuilder cbObj = new SqlCommandBuilder (adapterObj);
+   // A table named after the target table is saved; otherwise the default "Table" is.
+   if (myDataSet.Tables.Contains(TableName))
+    adapterObj.TableMappings.Add("Table", TableName);
 
    try
    {

@@ -34,7 +34,7 @@ namespace RENBEMEX.OMS.Common
 
    foreach(string itemPair in parts)
    {
-    string[] item = itemPair.Split(new char[] {'='});
+    string[] item = itemPair.Split(new char[] {'='}, 2);
     if(item[0] == "SERVER")
      dbInfoRet.ServerName = item[1].ToString();
     else if(item[0] == "DB")

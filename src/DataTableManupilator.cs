@@ -335,8 +335,8 @@ namespace RENBEMEX.OMS.Common
 
 		/// <summary>
 		/// Follows a dotted path of public properties or fields from infoVal, for example
-		/// "Order.Price" reads infoVal.Order.Price. A null part along the path throws on the next
-		/// step. An unknown name is skipped and leaves the current value unchanged.
+		/// "Order.Price" reads infoVal.Order.Price. A null part along the path gives null. An unknown
+		/// name is skipped and leaves the current value unchanged.
 		/// </summary>
 		public static object GetValue(string FieldInfo,object infoVal)
 		{
@@ -348,6 +348,8 @@ namespace RENBEMEX.OMS.Common
 
 			for(int i=0;i<arr.Length;i ++)
 			{
+				if(infoVal == null)
+					return null;
 				type = infoVal.GetType();
 				memInfo = type.GetMember(arr[i].ToString());
 

@@ -78,7 +78,7 @@ namespace RENBEMEX.OMS.Common
                     list.Add(obj);
                 }
 
-                object[] packageData = (object[])Array.CreateInstance(m_DataType, list.Count);
+                object[] packageData = m_DataType.IsValueType ? new object[list.Count] : (object[])Array.CreateInstance(m_DataType, list.Count);
                 list.CopyTo(packageData);
                 return packageData;
             }

@@ -18,9 +18,9 @@ namespace RENBEMEX.OMS.Common
         {
             m_FileName = fileName;
 
-            if (!Directory.Exists(Path.GetDirectoryName(m_FileName)))
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(m_FileName))))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(m_FileName));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_FileName)));
             }
 
             m_FileStream = new FileStream(m_FileName, FileMode.OpenOrCreate, FileAccess.Write);

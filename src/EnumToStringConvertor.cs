@@ -15,7 +15,7 @@ namespace RENBEMEX.OMS.Common
             // Casing is fixed to en-US so the text does not vary with the machine culture. The
             // ToLower call before ToTitleCase forces all-caps words to be title-cased as well.
             TextInfo tInfo = new CultureInfo("en-US", false).TextInfo;
-            enumString = tInfo.ToTitleCase(enumString.ToLower());
+            enumString = tInfo.ToTitleCase(tInfo.ToLower(enumString));
 
             return enumString;
         }

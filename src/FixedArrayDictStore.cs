@@ -150,7 +150,13 @@ namespace RENBEMEX.OMS.Common
 		/// <returns></returns>
 		public Int32 Count()
 		{
-			return m_StoreItemList.Length;
+			int count = 0;
+			foreach(Object item in m_StoreItemList)
+			{
+				if(item != null)
+					count++;
+			}
+			return count;
 		}
 
 		/// <summary>

@@ -267,15 +267,15 @@ namespace RENBEMEX.OMS.Common
 
         /// <summary>
         /// Marshals a blittable or sequential-layout object into a fresh byte array of
-        /// Marshal.SizeOf bytes. The passing of true lets StructureToPtr release whatever the block
-        /// already held. If StructureToPtr throws, the unmanaged block is not freed.
+        /// Marshal.SizeOf bytes. The block is new, so StructureToPtr has nothing old to release.
+        /// If StructureToPtr throws, the unmanaged block is not freed.
         /// </summary>
         public static byte[] ObjectToBytes(object o)
         {
             int size = Marshal.SizeOf(o);
             byte[] D = new byte[size];
             IntPtr I = Marshal.AllocCoTaskMem(size);
-            Marshal.StructureToPtr(o, I, true);
+            Marshal.StructureToPtr(o, I, false);
             Marshal.Copy(I, D, 0, size);
             Marshal.FreeCoTaskMem(I);
             return D;

@@ -58,10 +58,14 @@ namespace RENBEMEX.OMS.Common
 
    if ( value != null)
    {
-    if(m_Hash.Contains(key) == false)
+    // The check and the add run under one lock, so two callers cannot both add the same key.
+    lock (m_Hash)
     {
-     m_Hash.Add(key, value);
-             retValue = true;
+     if(m_Hash.Contains(key) == false)
+     {
+      m_Hash.Add(key, value);
+              retValue = true;
+     }
     }
    }
 
@@ -107,11 +111,14 @@ namespace RENBEMEX.OMS.Common
    if (value != null)
    {
     // A key that is missing reads back as null, which sends the pair down the Add branch.
-    V oldValue = (V) m_Hash[key];
-    if(oldValue == null)
-     m_Hash.Add(key, value);
-    else
-     m_Hash[key] = value;
+    lock (m_Hash)
+    {
+     V oldValue = (V) m_Hash[key];
+     if(oldValue == null)
+      m_Hash.Add(key, value);
+     else
+      m_Hash[key] = value;
+    }
    }
   }
  }

@@ -86,7 +86,8 @@ namespace RENBEMEX.OMS.Common
 			}
 			catch (ArgumentException e)
 			{
-				m_MessageQueue.Close();
+				if (m_MessageQueue!=null)
+					m_MessageQueue.Close();
 				m_MessageQueue=null;
 				throw new OMSException("Argument Failure :"+e.Message);
 			}
@@ -327,8 +328,10 @@ namespace RENBEMEX.OMS.Common
 			try
 			{
 				MessageQueue MSMQ=MessageQueue.Create(m_QueuePath);
-				MSMQ.SetPermissions("EveryOne",MessageQueueAccessRights.FullControl,AccessControlEntryType.Allow);
-				MSMQ.SetPermissions("ANONYMOUS LOGON",MessageQueueAccessRights.FullControl,AccessControlEntryType.Allow);
+				// Every user may send, peek and receive; anonymous network callers may only send.
+				// Deleting the queue and changing its permissions stay with its owner.
+				MSMQ.SetPermissions("EveryOne",MessageQueueAccessRights.GenericRead | MessageQueueAccessRights.GenericWrite,AccessControlEntryType.Allow);
+				MSMQ.SetPermissions("ANONYMOUS LOGON",MessageQueueAccessRights.WriteMessage,AccessControlEntryType.Allow);
 				
 				MSMQ.Purge();			
 				MSMQ.Close();

@@ -41,11 +41,10 @@ namespace RENBEMEX.OMS.Common {
 
       if (e.InnerException != null) {
 
-        // The inner exception's Message and Trace lines carry no newline between them, so they run
-        // together, and only one inner level is reported.
+        // Only one inner level is reported.
         errorMessage += "Inner Error" + Environment.NewLine;
-        errorMessage += "Message\t:" + e.InnerException.Message;
-        errorMessage += "Trace\t:" + e.InnerException.StackTrace;
+        errorMessage += "Message\t:" + e.InnerException.Message + Environment.NewLine;
+        errorMessage += "Trace\t:" + e.InnerException.StackTrace + Environment.NewLine;
 
       }
 

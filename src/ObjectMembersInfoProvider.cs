@@ -13,6 +13,7 @@ namespace RENBEMEX.OMS.Common
             lock (this)
             {
                 ArrayList nameValuePairs = new ArrayList();
+                m_Walking.Clear();
 
                 // The name argument is not used; top-level values are labelled with their type
                 // name.
@@ -44,6 +45,15 @@ namespace RENBEMEX.OMS.Common
                 return;
             }
 
+            // An object already being walked further up, such as a child's parent, is not walked
+            // again.
+            foreach (object walking in m_Walking)
+            {
+                if (Object.ReferenceEquals(walking, o))
+                    return;
+            }
+            m_Walking.Add(o);
+
             // Collections are flattened, and their elements lose any member name, taking their
             // type name instead.
             bool isCollection = o is System.Collections.IEnumerable;
@@ -57,6 +67,7 @@ namespace RENBEMEX.OMS.Common
                     AddNameValuePairs(list, subobj, null);
                 }
 
+                m_Walking.RemoveAt(m_Walking.Count - 1);
                 return;
             }
 
@@ -81,6 +92,7 @@ namespace RENBEMEX.OMS.Common
                     }
                 }
             }
+            m_Walking.RemoveAt(m_Walking.Count - 1);
         }
 
         public void DeepCopy(object from, object to)
@@ -88,5 +100,10 @@ namespace RENBEMEX.OMS.Common
         }
 
         public static ObjectMembersInfoProvider ObjectMembersInfoProviderObj = new ObjectMembersInfoProvider();
+
+        /// <summary>
+        /// The objects on the path from the top-level value to the one being walked.
+        /// </summary>
+        private ArrayList m_Walking = new ArrayList();
     }
 }

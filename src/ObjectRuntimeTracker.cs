@@ -446,7 +446,7 @@ namespace RENBEMEX.OMS.Common
 				return;
 	
 			//No need to go into this if we are dealing with 
-			if(t.BaseType != typeof(object))
+			if(t.BaseType != null && t.BaseType != typeof(object))
 			{
 				TreeNode n = parent.Nodes.Add("[BaseType]" + t.BaseType.Name);
 				n.ForeColor = Color.Brown;
@@ -822,8 +822,9 @@ namespace RENBEMEX.OMS.Common
 
 		/// <summary>
 		/// Full-path mode selects the target directly and leaves the results panel as it is.
-		/// Otherwise the direct children of the selected node whose text contains the search string
-		/// are listed and the panel is shown. Empty input only clears the results.
+		/// Otherwise the direct children of the selected node, or the top-level nodes when none is
+		/// selected, whose text contains the search string are listed and the panel is shown. Empty
+		/// input only clears the results.
 		/// </summary>
 		private void FindNode()
 		{
@@ -842,7 +843,7 @@ namespace RENBEMEX.OMS.Common
 				this.FindNodeFull(searchstring);
 				return;
 			}
-			foreach(TreeNode node in currentnode.Nodes)
+			foreach(TreeNode node in currentnode != null ? currentnode.Nodes : this.treeView1.Nodes)
 			{
 				// Case-sensitive, culture-sensitive substring match.
 				if(node.Text.IndexOf(searchstring , 0) != -1)
@@ -926,13 +927,16 @@ namespace RENBEMEX.OMS.Common
 			if(name.Length == 0)
 				name = Interaction.InputBox("Please specify any Name" , "Path Name" , "" , 0,0);
 			root.SetValue(name,s);
+			root.Close();
 			this.PopulatePaths();
 		}
 
 		//last saved
 		private void SaveLastPath()
 		{
-			this.SavePath(this.treeView1.SelectedNode.FullPath.ToString() , LAST_SAVED_NAME);
+			// Nothing is saved when no node is selected.
+			if(this.treeView1.SelectedNode != null)
+				this.SavePath(this.treeView1.SelectedNode.FullPath.ToString() , LAST_SAVED_NAME);
 		}
 
 		private string GetProcessName()
@@ -963,6 +967,7 @@ namespace RENBEMEX.OMS.Common
 				NameValuePair p = new NameValuePair(s,path);			
 				comboBoxSavedPaths.Items.Add(p);
 			}
+			root.Close();
 		}
 		#endregion
 

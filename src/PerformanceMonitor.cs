@@ -20,6 +20,12 @@ namespace RENBEMEX.OMS.Common {
     /// </summary>
     private PerformanceCounter m_PerformanceCounter;
 
+    /// <summary>
+    /// The counter read for each category, counter and instance that the shared counter names, so
+    /// a rate or percentage keeps its previous sample from one call to the next.
+    /// </summary>
+    private System.Collections.Hashtable m_Counters = new System.Collections.Hashtable();
+
     #region Constructors and Destructors
 
     public PerformanceMonitor() {
@@ -101,10 +107,9 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Other Bytes/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        // For rate counters, the first NextValue after the counter changes usually returns 0,
-        // because a rate needs two samples. Since every getter reconfigures the shared counter,
-        // alternating calls can keep returning 0.
-        return m_PerformanceCounter.NextValue();
+        // For rate counters, the first reading usually returns 0, because a rate needs two
+        // samples; later calls of the same getter compare against the previous one.
+        return NextValue();
       }
       return 0;
 
@@ -128,7 +133,7 @@ namespace RENBEMEX.OMS.Common {
       // any process name left by an earlier call.
       m_PerformanceCounter.InstanceName = string.Empty;
 
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
     }
 
     /// <summary>
@@ -148,7 +153,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Data Bytes/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -168,7 +173,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Write Bytes/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -190,7 +195,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Read Bytes/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -212,7 +217,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Other Operations/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -232,7 +237,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Write Operations/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -253,7 +258,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "IO Read Operations/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -274,7 +279,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Handle Count";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -306,7 +311,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Pool Nonpaged Bytes";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -326,7 +331,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Pool Paged Bytes";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -349,7 +354,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Elapsed Time";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -369,7 +374,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Priority Base";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -389,7 +394,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Thread Count";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -419,7 +424,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Private Bytes";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
 
       return 0;
@@ -439,7 +444,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Page File Bytes";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
 
       return 0;
@@ -461,7 +466,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Page File Bytes Peak";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -482,7 +487,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "ID Process";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -499,11 +504,11 @@ namespace RENBEMEX.OMS.Common {
       m_PerformanceCounter.CategoryName = "Processor";
       m_PerformanceCounter.CounterName = "% Privileged Time";
       // "_Total" is the aggregate instance over all processors. Percentage counters like this need
-      // two samples, so the first call after reconfiguring usually returns 0.
+      // two samples, so the first call usually returns 0.
       m_PerformanceCounter.InstanceName = "_Total";
 
       //perf monitor
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
     }
 
 
@@ -520,7 +525,7 @@ namespace RENBEMEX.OMS.Common {
       m_PerformanceCounter.InstanceName = "_Total";
 
       //perf monitor
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
 
     }
 
@@ -533,14 +538,16 @@ namespace RENBEMEX.OMS.Common {
       //Process PerformanceCounterCategory object
       PerformanceCounterCategory performanceCounterCategory = new PerformanceCounterCategory("Process");
 
-      // Unlike the other Process getters, this one does not check that the instance exists first,
-      // so an unknown name makes NextValue throw.
-      m_PerformanceCounter.CategoryName = "Process";
-      m_PerformanceCounter.CounterName = "% User Time";
-      m_PerformanceCounter.InstanceName = instanceName;
+      //if Counter exists for an instance
+      if (performanceCounterCategory.InstanceExists(instanceName)) {
+        m_PerformanceCounter.CategoryName = "Process";
+        m_PerformanceCounter.CounterName = "% User Time";
+        m_PerformanceCounter.InstanceName = instanceName;
 
-      //perf monitor
-      return m_PerformanceCounter.NextValue();
+        //perf monitor
+        return NextValue();
+      }
+      return 0;
 
     }
 
@@ -558,7 +565,7 @@ namespace RENBEMEX.OMS.Common {
       m_PerformanceCounter.InstanceName = "_Total";
 
       //perf monitor
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
 
     }
 
@@ -575,14 +582,18 @@ namespace RENBEMEX.OMS.Common {
       //Process PerformanceCounterCategory object
       PerformanceCounterCategory performanceCounterCategory = new PerformanceCounterCategory("Process");
 
-      // There is no InstanceExists check here either. For a multi-core machine, the process value
-      // can exceed 100 because it sums over processors.
-      m_PerformanceCounter.CategoryName = "Process";
-      m_PerformanceCounter.CounterName = "% Processor Time";
-      m_PerformanceCounter.InstanceName = instanceName;
+      // For a multi-core machine, the process value can exceed 100 because it sums over
+      // processors.
+      //if Counter exists for an instance
+      if (performanceCounterCategory.InstanceExists(instanceName)) {
+        m_PerformanceCounter.CategoryName = "Process";
+        m_PerformanceCounter.CounterName = "% Processor Time";
+        m_PerformanceCounter.InstanceName = instanceName;
 
-      //perf monitor
-      return m_PerformanceCounter.NextValue();
+        //perf monitor
+        return NextValue();
+      }
+      return 0;
 
     }
 
@@ -601,7 +612,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Working Set";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
 
@@ -623,7 +634,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Working Set Peak";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -643,7 +654,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Page Faults/sec";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -662,7 +673,7 @@ namespace RENBEMEX.OMS.Common {
       m_PerformanceCounter.CounterName = "Threads";
       m_PerformanceCounter.InstanceName = string.Empty;
 
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
 
     }
 
@@ -680,7 +691,7 @@ namespace RENBEMEX.OMS.Common {
       m_PerformanceCounter.CounterName = "Processes";
       m_PerformanceCounter.InstanceName = string.Empty;
 
-      return m_PerformanceCounter.NextValue();
+      return NextValue();
     }
 
 
@@ -732,8 +743,6 @@ namespace RENBEMEX.OMS.Common {
     /// <param name="m_ProcessName">Name of the process</param>
     /// <returns>string</returns>
     public string GetProcessPerformanceCounterInformation(string m_ProcessName) {
-      // Each getter below reconfigures the shared counter, so every rate value here is a first
-      // sample.
       double pid = GetProcessID(m_ProcessName);
       double pageFaults = GetPageFaults(m_ProcessName);
       double workingSet = GetWorkingSet(m_ProcessName);
@@ -744,15 +753,14 @@ namespace RENBEMEX.OMS.Common {
 
       double threadCounter = GetThreadCount(m_ProcessName); 
 
-      // The labels do not all match their values. "ProcessCount" holds the working set, and the
-      // thread count read above is not output.
+      // The thread count read above is not output.
       string processPerformanceCounterInformation = "ProcessID =" +Convert.ToString(pid) + "|| PageFaults = "+
                                                     Convert.ToString(pageFaults) + "||" +
-                                                    "ProcessCount =" + Convert.ToString(workingSet) +
-                                                    "||Peak Working Set =||" + Convert.ToString(peakWorkingSet) +
+                                                    "Working Set =" + Convert.ToString(workingSet) +
+                                                    "||Peak Working Set =" + Convert.ToString(peakWorkingSet) +
                                                     "||Paged Pool= " + Convert.ToString(pagedPool) +
                                                     "|| Non Paged Pool= " + Convert.ToString(nonPagedPool) +
-                                                    "PageFileBytes =" + Convert.ToString(pageFileSize) + "||";
+                                                    "||PageFileBytes =" + Convert.ToString(pageFileSize) + "||";
 
     
      
@@ -777,7 +785,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "% Time in GC";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -799,7 +807,7 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.CounterName = "Messages in Queue";
         m_PerformanceCounter.InstanceName = instanceName;
 
-        return m_PerformanceCounter.NextValue();
+        return NextValue();
       }
       return 0;
     }
@@ -808,6 +816,19 @@ namespace RENBEMEX.OMS.Common {
     #endregion
 
     #region Private functions
+
+    /// <summary>
+    /// Reads the counter that the shared counter now names, opening it on its first use.
+    /// </summary>
+    private float NextValue() {
+      string key = m_PerformanceCounter.CategoryName + "\\" + m_PerformanceCounter.CounterName + "\\" + m_PerformanceCounter.InstanceName;
+      PerformanceCounter counter = (PerformanceCounter)m_Counters[key];
+      if (counter == null) {
+        counter = new PerformanceCounter(m_PerformanceCounter.CategoryName, m_PerformanceCounter.CounterName, m_PerformanceCounter.InstanceName);
+        m_Counters[key] = counter;
+      }
+      return counter.NextValue();
+    }
 
     /// <summary>
     /// This method reads one process through WMI and picks a single property by counter name. An
@@ -923,6 +944,10 @@ namespace RENBEMEX.OMS.Common {
         m_PerformanceCounter.Dispose();
         m_PerformanceCounter = null;
       }
+      foreach (PerformanceCounter counter in m_Counters.Values) {
+        counter.Dispose();
+      }
+      m_Counters.Clear();
 
     }
 

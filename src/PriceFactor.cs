@@ -101,7 +101,7 @@ namespace RENBEMEX.OMS.Common
                     nMarketSegmentId = System.Convert.ToInt32(DataRow["nMarketSegmentId"].ToString());
                     nPriceBdAttribute = System.Convert.ToInt32(DataRow["nPriceBdAttribute"].ToString());
 
-                    if ((nPriceDen > 0) && (nAVMSellMargin > 0))
+                    if ((nPriceDen > 0) && (nAVMSellMargin > 0) && (nPriceBdAttribute != 0))
                     {
                         PriceFactor = (nPriceNum / nPriceDen) * (nAVMBuyMargin / nAVMSellMargin);
 

@@ -150,8 +150,8 @@ namespace RENBEMEX.OMS.Common {
         #region ContractStore Members
 
         /// <summary>
-        /// The quick list is also written here, under only a reader lock, so concurrent Gets can
-        /// modify it together.
+        /// The quick list is also written here; the reader lock lets Gets run together, so each
+        /// write to the quick list takes the list's own lock.
         /// </summary>
         public virtual object Get(object key) {
             object retItem;
@@ -161,7 +161,9 @@ namespace RENBEMEX.OMS.Common {
                 if (retItem == null) {
                     retItem = m_StoreItemList[key];
                     if (retItem != null) {
-                        AddInQuickList(key, retItem);
+                        lock (quickList) {
+                            AddInQuickList(key, retItem);
+                        }
                     }
                 }
             }

@@ -79,11 +79,14 @@ namespace RENBEMEX.OMS.Common {
         /// <returns></returns>
         private bool InitializeComponent() {
             try {
-                if (!Directory.Exists(Path.GetDirectoryName(LogFileName)))
-                    Directory.CreateDirectory(Path.GetDirectoryName(LogFileName));
+                if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(LogFileName))))
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(LogFileName)));
 
                 Stream outputfile = new FileStream(LogFileName,
                     FileMode.Append, FileAccess.Write, FileShare.Read);
+                // The listener of an earlier file is closed once the new file is open.
+                if (m_TraceListener != null)
+                    m_TraceListener.Close();
                 m_TraceListener = new TextWriterTraceListener(outputfile);
                 return true;
             }
@@ -137,8 +140,7 @@ namespace RENBEMEX.OMS.Common {
                 if (m_TraceListener == null)
                     return;
 
-                // Also skips writing when no file name is set; the datetime argument is not
-                // written.
+                // Also skips writing when no file name is set. Example: 14:05:09.123 : message.
                 if (this.LogFileName.Length == 0)
                     return;
 
@@ -146,6 +148,8 @@ namespace RENBEMEX.OMS.Common {
                     return;
 
                 StringBuilder strText = new StringBuilder();
+                strText.Append(datetime.ToString("HH:mm:ss.fff"));
+                strText.Append(" : ");
                 strText.Append(stringlog);
                 m_TraceListener.WriteLine(strText.ToString());
                 m_TraceListener.Flush();

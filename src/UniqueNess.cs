@@ -14,7 +14,7 @@ namespace RENBEMEX.OMS.Common {
         /// <summary>
         /// Locking structure.
         /// </summary>
-        private object locker = new object();
+        private static object locker = new object();
         /// <summary>
         /// Holder of number.
         /// </summary>
@@ -193,8 +193,7 @@ namespace RENBEMEX.OMS.Common {
                     }
                 }
 
-                // The code lives in a static array shared by all instances, but the lock is per
-                // instance.
+                // The code lives in a static array shared by all instances, and so does the lock.
                 return this.UniqueString;
             }
         }

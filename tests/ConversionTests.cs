@@ -54,6 +54,8 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.Throws<OMSException>(() => stamping.SettlementNo = 0);
 			Assert.Throws<OMSException>(() => new Stamping2(date, 10, 7));
 			Assert.Throws<OMSException>(() => new Stamping2(date, 100));
+			Assert.Throws<OMSException>(() => Stamping2.GetOrderEvaluator(date, 5, 100));
+			Assert.Throws<OMSException>(() => Stamping2.GetOrderEvaluator(date, 5, -1));
 		}
 
 		[Fact]
@@ -172,6 +174,16 @@ namespace RENBEMEX.OMS.Common.Tests
 			value = -18;
 			Methods.Round(ref value, 5);
 			Assert.Equal(-20, value);
+		}
+
+		[Fact]
+		public void DoublesSwappedOnManyThreadsAtOnceStayTheirOwn()
+		{
+			bool[] same = new bool[200000];
+			System.Threading.Tasks.Parallel.For(0, same.Length, i =>
+				same[i] = Methods.GetTwiddleValue(Methods.GetTwiddleValue((double)i)) == i);
+
+			Assert.All(same, Assert.True);
 		}
 
 		[Fact]

@@ -102,6 +102,13 @@ namespace RENBEMEX.OMS.Common.Tests
 			DBException conflict = Assert.Throws<DBException>(() => m_Accessor.Update(orders, "Orders"));
 			Assert.Equal("Update Fail", conflict.Reason);
 			Assert.Contains("Concurrency violation", m_Accessor.GetLastError);
+
+			// a data set whose table bears the target table's name
+			DataSet named = m_Accessor.ExecuteQuery("select * from [Orders]", null);
+			named.Tables[0].TableName = "Orders";
+			named.Tables[0].Rows.Add(5, "NAMED", 2, 1.5m);
+			Assert.True(m_Accessor.Update(named, "Orders"));
+			Assert.Equal(1, m_Accessor.ExecuteQuery("select * from [Orders] where [Symbol] = 'NAMED'", null).Tables[0].Rows.Count);
 		}
 
 		[Fact]

@@ -32,6 +32,30 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.IsType<TradeRecord[]>(read);
 			Assert.Equal(Array.ConvertAll(Records(), r => r.ToString()), Array.ConvertAll((TradeRecord[])read, r => r.ToString()));
 		}
+
+		[Fact]
+		public void StructRecordsUnderABareFileNameComeBack()
+		{
+			string previous = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = TestFiles.NewFolder();
+			try
+			{
+				QuoteRecord quote = new QuoteRecord { Id = 4, Price = 9.5 };
+				IFileWriter plain = new BinaryFileWriter("quotes.bin");
+				plain.Write(quote);
+				plain.Close();
+				EncryptedBinaryWriter encrypted = new EncryptedBinaryWriter("quotes.enc");
+				encrypted.Write(quote);
+				encrypted.Close();
+
+				Assert.Equal(new object[] { quote }, ((IFileReader)new BinaryFileReader("quotes.bin", typeof(QuoteRecord))).Read());
+				Assert.Equal(new object[] { quote }, new EncryptedBinaryReader("quotes.enc", typeof(QuoteRecord)).Read());
+			}
+			finally
+			{
+				Environment.CurrentDirectory = previous;
+			}
+		}
 	}
 
 	public class OrderNumberingTests

@@ -2,6 +2,9 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using RENBEMEX.Mail.Protocol;
@@ -97,6 +100,57 @@ namespace RENBEMEX.OMS.Common.Tests
 			Parallel.For(0, ids.Length, i => ids[i] = EmailMessageFactory.Instance.GetEmailSignature().UniqueID);
 
 			Assert.Equal(ids.Length, ids.Distinct().Count());
+		}
+
+		[Fact]
+		public void ChannelLogsInWhereTheServerAsksForIt()
+		{
+			// a server on loopback that offers AUTH LOGIN and refuses mail until it has seen a login
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			string login = null;
+			Task server = Task.Run(() =>
+			{
+				using (TcpClient client = listener.AcceptTcpClient())
+				using (StreamReader reader = new StreamReader(client.GetStream()))
+				using (StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+				{
+					Func<string> decoded = () => Encoding.ASCII.GetString(Convert.FromBase64String(reader.ReadLine()));
+					writer.WriteLine("220 test");
+					for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT"); )
+					{
+						if (line.StartsWith("EHLO"))
+							writer.WriteLine("250-test\r\n250 AUTH LOGIN");
+						else if (line.StartsWith("AUTH LOGIN"))
+						{
+							writer.WriteLine("334 VXNlcm5hbWU6");
+							string user = decoded();
+							writer.WriteLine("334 UGFzc3dvcmQ6");
+							login = user + ":" + decoded();
+							writer.WriteLine("235 ok");
+						}
+						else if (login == null)
+							writer.WriteLine("530 authentication required");
+						else if (line.StartsWith("DATA"))
+						{
+							writer.WriteLine("354 go on");
+							while (reader.ReadLine() != ".") { }
+							writer.WriteLine("250 ok");
+						}
+						else
+							writer.WriteLine("250 ok");
+					}
+					writer.WriteLine("221 bye");
+				}
+			});
+			SMTPChannel channel = new SMTPChannel { Server = "127.0.0.1", Port = ((IPEndPoint)listener.LocalEndpoint).Port, User = "oms", Password = "secret" };
+			channel.Init();
+
+			channel.SendMail(NewSignature("Login"), false);
+
+			Assert.True(server.Wait(10000));
+			listener.Stop();
+			Assert.Equal("oms:secret", login);
 		}
 
 		[Fact]

@@ -30,6 +30,20 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.InRange(free, 1, total - 1);
 			Assert.InRange(monitor.GetProcessorTime(), 0.0, 100.0 * Environment.ProcessorCount);
 		}
+
+		[Fact]
+		public void EachCounterKeepsItsSamplesAcrossOtherReadings()
+		{
+			PerformanceMonitor monitor = new PerformanceMonitor();
+			monitor.GetProcessorTime();
+			monitor.GetAvailablePhysicalMemoryBytes();
+			for (Stopwatch busy = Stopwatch.StartNew(); busy.ElapsedMilliseconds < 300; ) { }
+
+			Assert.InRange(monitor.GetProcessorTime(), 0.001, 100.0 * Environment.ProcessorCount);
+			// Mono's Process category knows no instance, so every value reads 0 here
+			Assert.Equal("ProcessID =0|| PageFaults = 0||Working Set =0||Peak Working Set =0||Paged Pool= 0|| Non Paged Pool= 0||PageFileBytes =0||",
+				monitor.GetProcessPerformanceCounterInformation("mono"));
+		}
 	}
 
 	public class ProcessDumpTests

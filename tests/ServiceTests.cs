@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using RENBEMEX.OMS.Common;
 using Xunit;
 
@@ -104,6 +105,27 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void TwoThreadsAddingTheSameNewKeysNeverCollide()
+		{
+			FillContainer container = new FillContainer();
+			Barrier together = new Barrier(2);
+			int failures = 0;
+			Action addAll = () =>
+			{
+				for (int i = 0; i < 20000; i++)
+				{
+					together.SignalAndWait();
+					try { container.AddUpdate("K" + i, new Fill("f" + i)); }
+					catch (ArgumentException) { Interlocked.Increment(ref failures); }
+				}
+			};
+
+			Task.WaitAll(Task.Run(addAll), Task.Run(addAll));
+			Assert.Equal(0, failures);
+			Assert.Equal(20000, container.Get().Length);
+		}
+
+		[Fact]
 		public void ANewDescriptorOfTheSameKeyFindsTheEntry()
 		{
 			FillContainer container = new FillContainer();
@@ -169,7 +191,29 @@ namespace RENBEMEX.OMS.Common.Tests
 			string[] lines = TestFiles.ReadShared(file).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 			Assert.Equal("plain", lines[0]);
 			Assert.Matches(@"^\d\d:\d\d:\d\d\.\d\d\d : timed$", lines[1]);
-			Assert.Equal(new[] { "dated", "buffered" }, lines.Skip(2));
+			Assert.Matches(@"^\d\d:\d\d:\d\d\.\d\d\d : dated$", lines[2]);
+			Assert.Equal(new[] { "buffered" }, lines.Skip(3));
+		}
+
+		[Fact]
+		public void TraceLogTakesABareFileName()
+		{
+			string previous = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = TestFiles.NewFolder();
+			try
+			{
+				TraceLog log = new TraceLog();
+				log.LogFileName = "trace.log";
+				log.WriteLog("bare");
+				log.Dispose();
+
+				Assert.Equal("trace.log", log.LogFileName);
+				Assert.Equal("bare", File.ReadAllText("trace.log").Trim());
+			}
+			finally
+			{
+				Environment.CurrentDirectory = previous;
+			}
 		}
 
 		[Fact]

@@ -118,6 +118,16 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void FixedArrayStoreCountsItsItemsNotItsSlots()
+		{
+			FixedArrayDictStore store = new FixedArrayDictStore("f", 4, typeof(StoredOrder));
+			store.Add("A", new StoredOrder("A", 1));
+
+			Assert.Equal(1, store.Count());
+			Assert.Equal("1 items", store.Name);
+		}
+
+		[Fact]
 		public void FixedStoreReplacesEqualItemsAndRefusesWhenFull()
 		{
 			FixedDictStore store = new FixedDictStore("f", typeof(StoredOrder), 2);

@@ -150,6 +150,19 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void ANullNestedMemberLeavesOnlyItsColumnEmpty()
+		{
+			DataTable table = new DataTable();
+			DataTableManupilator.InitializeDataColumns(table, typeof(TableOrder));
+			DataRow row = table.NewRow();
+
+			DataTableManupilator.FillDataRow(new TableOrder { Symbol = "RENB", Placed = new DateTime(2026, 12, 14) }, row, typeof(TableOrder));
+
+			Assert.Equal(DBNull.Value, row["Price"]);
+			Assert.Equal(new DateTime(2026, 12, 14), row["Placed"]);
+		}
+
+		[Fact]
 		public void MembersAfterANestedOneKeepTheirOrder()
 		{
 			DataTable table = new DataTable();
@@ -224,6 +237,8 @@ namespace RENBEMEX.OMS.Common.Tests
 			Assert.Equal(7, fills.DataValue);
 			fills.DataValue = 9;
 			Assert.Equal(9, performance.GetAppPerformanceCounter("Fills", "").DataValue);
+			// a counter that opens but cannot be written (a system counter) is not handed on
+			new AppPerformance("Processor", new string[0]).Update("% Processor Time", "_Total", 5);
 			AppPerformance.Enabled = false;
 			performance.Update("Orders", "", 1);
 			Assert.Equal(42, orders.DataValue);

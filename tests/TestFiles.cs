@@ -35,7 +35,7 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 	}
 
-	/// <summary>A record of sequential layout; a class, since the readers hand back object[] (a struct array is no object[]).</summary>
+	/// <summary>A record of sequential layout, as a class.</summary>
 	[StructLayout(LayoutKind.Sequential)]
 	public class TradeRecord
 	{
@@ -47,5 +47,13 @@ namespace RENBEMEX.OMS.Common.Tests
 		{
 			return Id + "/" + Price + "/" + Quantity;
 		}
+	}
+
+	/// <summary>A record of sequential layout, as a struct.</summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct QuoteRecord
+	{
+		public int Id;
+		public double Price;
 	}
 }

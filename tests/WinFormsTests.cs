@@ -26,6 +26,23 @@ namespace RENBEMEX.OMS.Common.Tests
 		public double Price = 12.5;
 	}
 
+	public class InspectedParent
+	{
+		public object Lock = new object();
+		public InspectedChild Child;
+
+		public InspectedParent()
+		{
+			Child = new InspectedChild { Parent = this };
+		}
+	}
+
+	public class InspectedChild
+	{
+		public string Name = "child";
+		public InspectedParent Parent;
+	}
+
 	/// <summary>WinForms runs under Xvfb (tests/run sets DISPLAY); each test drives its windows from one thread of its own.</summary>
 	public class WinFormsTests
 	{
@@ -99,12 +116,43 @@ namespace RENBEMEX.OMS.Common.Tests
 		}
 
 		[Fact]
+		public void InspectorFindsSelectsAPlainObjectAndClosesWithNothingSelected()
+		{
+			string[] found = null;
+			object gridObject = null;
+			InspectedParent parent = new InspectedParent();
+			OnUiThread(() =>
+			{
+				ObjectRuntimeTracker tracker = new ObjectRuntimeTracker();
+				tracker.Shown += (s, e) =>
+				{
+					TreeView tree = Find<TreeView>(tracker);
+					tree.SelectedNode = null;
+					tracker.Controls.Find("textBoxSearchString", true)[0].Text = "Inspected";
+					((Button)tracker.Controls.Find("buttonGetObject", true)[0]).PerformClick();
+					found = Find<ListBox>(tracker).Items.Cast<TreeNode>().Select(n => n.Text).ToArray();
+					tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Lock : "));
+					gridObject = Find<PropertyGrid>(tracker).SelectedObject;
+					tree.SelectedNode = null;
+					tracker.Close();
+				};
+				tracker.Inspect(parent);
+			});
+
+			Assert.Equal(new[] { parent.ToString() }, found);
+			Assert.Same(parent.Lock, gridObject);
+		}
+
+		[Fact]
 		public void MembersOfANestedObjectAndACollectionAreListed()
 		{
 			ArrayList pairs = ObjectMembersInfoProvider.ObjectMembersInfoProviderObj.FetchMembers(new InspectedOrder(), "order");
 
 			string[] listed = pairs.Cast<NameValuePair>().Select(p => p.Name + "=" + p.Value).ToArray();
 			Assert.Equal(new[] { "Symbol=RENB", "Quantity=120", "Int32=40", "Int32=80", "Price=12.5" }, listed);
+			// a child's reference back to its parent is not walked again
+			pairs = ObjectMembersInfoProvider.ObjectMembersInfoProviderObj.FetchMembers(new InspectedParent(), "parent");
+			Assert.Equal(new[] { "Name=child" }, pairs.Cast<NameValuePair>().Select(p => p.Name + "=" + p.Value));
 		}
 
 		[Fact]

@@ -17,7 +17,7 @@ namespace System.Messaging
 
 	public enum MessageQueueAccessRights
 	{
-		FullControl = 983103
+		WriteMessage = 4, GenericWrite = 131108, GenericRead = 131115
 	}
 
 	public enum AccessControlEntryType

@@ -13,10 +13,6 @@ namespace RENBEMEX.Common
         /// culture.
         /// </summary>
         private static DateTime FromTime = DateTime.Parse("01-01-1980");
-        /// <summary>
-        /// Shared scratch buffer, so concurrent double swaps can corrupt each other.
-        /// </summary>
-        private static byte[] byteDoubleOut = new byte[8];
         private static string pad0 = "00000";
         private static string pad1 = "0000";
         private static string pad2 = "000";
@@ -111,8 +107,10 @@ namespace RENBEMEX.Common
 
         public static double GetTwiddleValue(double val)
         {
-            // Reverses all eight bytes to swap a double between network and host order.
+            // Reverses all eight bytes to swap a double between network and host order, into a
+            // buffer of this call's own.
             byte[] org=BitConverter.GetBytes(val);
+            byte[] byteDoubleOut=new byte[org.Length];
             for(int i=0;i<org.Length;i++)
             {
                 byteDoubleOut[i]=org[org.Length -i-1];
@@ -147,8 +145,8 @@ namespace RENBEMEX.Common
             StructByte = new byte[Recordsize];
 
             IntPtr buf = Marshal.AllocCoTaskMem(Recordsize);
-            // true frees any old content in buf, which is uninitialized memory here.
-            Marshal.StructureToPtr(structure, buf, true);
+            // buf is new, so there is no old content for StructureToPtr to free.
+            Marshal.StructureToPtr(structure, buf, false);
 
             //This copies the unsafe memory block to your byte array
             Marshal.Copy(buf, StructByte, 0, Recordsize);
@@ -170,7 +168,7 @@ namespace RENBEMEX.Common
             StructByte = new byte[Recordsize];
 
             IntPtr buf = Marshal.AllocCoTaskMem(Recordsize);
-            Marshal.StructureToPtr(structure, buf, true);
+            Marshal.StructureToPtr(structure, buf, false);
 
             //This copies the unsafe memory block to your byte array
             Marshal.Copy(buf, StructByte, 0, Recordsize);
@@ -191,8 +189,8 @@ namespace RENBEMEX.Common
 
                 IntPtr buf = Marshal.AllocCoTaskMem(Recordsize);
 
-                // Short input leaves the rest of the buffer uninitialized, and any failure returns
-                // null.
+                // Short input leaves the rest of the record zero, and any failure returns null.
+                Marshal.Copy(new byte[Recordsize], 0, buf, Recordsize);
                 Marshal.Copy(byteArray, 0, buf, Math.Min(byteArray.Length, Recordsize));
 
                 object obj = Activator.CreateInstance(structType, true);
@@ -316,20 +314,21 @@ namespace RENBEMEX.Common
 
         public static void SerializeArrayList(System.Collections.ArrayList list, string filepath)
         {
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(filepath, false, System.Text.Encoding.ASCII);
-            XmlSerializer ser = new XmlSerializer(typeof(System.Collections.ArrayList));
-            ser.Serialize(sw, list);
-            sw.Close();
+            using (System.IO.StreamWriter sw = new System.IO.StreamWriter(filepath, false, System.Text.Encoding.ASCII))
+            {
+                XmlSerializer ser = new XmlSerializer(typeof(System.Collections.ArrayList));
+                ser.Serialize(sw, list);
+            }
         }
 
         public static System.Collections.ArrayList DeSerializeArrayList(string filepath)
         {
-            System.IO.StreamReader sr = new System.IO.StreamReader(filepath, System.Text.Encoding.ASCII);
-            Type t = typeof(System.Collections.ArrayList);
-            XmlSerializer ser = new XmlSerializer(t);
-            System.Collections.ArrayList list = (System.Collections.ArrayList)ser.Deserialize(sr);
-            sr.Close();
-            return list;            
+            using (System.IO.StreamReader sr = new System.IO.StreamReader(filepath, System.Text.Encoding.ASCII))
+            {
+                Type t = typeof(System.Collections.ArrayList);
+                XmlSerializer ser = new XmlSerializer(t);
+                return (System.Collections.ArrayList)ser.Deserialize(sr);
+            }
         }
 
         public static string GetUniqueID()

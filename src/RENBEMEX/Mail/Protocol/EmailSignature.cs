@@ -143,14 +143,13 @@ namespace RENBEMEX.Mail.Protocol
 
         
 		/// <summary>
-		/// Compares against the empty string only, so a null attachment path counts as an
-		/// attachment.
+		/// A null or empty attachment path means no attachment.
 		/// </summary>
 		public bool IsAttachment
 		{
 			get
 			{
-				if (emailAttachmentFile == System.String.Empty)
+				if (System.String.IsNullOrEmpty(emailAttachmentFile))
 					return false;
 				else
 					return true;

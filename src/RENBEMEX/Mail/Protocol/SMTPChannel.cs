@@ -54,13 +54,12 @@ namespace RENBEMEX.Mail.Protocol
             this.m_SmtpClient.Port = this.Port;
             this.m_SmtpClient.EnableSsl = this.EnableSSL;
 
-            // Also add the credentials.
-            CredentialCache credentialCache = new CredentialCache();
-            // The credential is keyed by the host, port and "Basic" scheme as they stand now, so
-            // Server, Port, User and Password must be set before Init; changing them later does
-            // not reach the client.
-            credentialCache.Add(server, port, "Basic", new NetworkCredential(User, Password));
-            this.m_SmtpClient.Credentials = credentialCache;
+            // Also add the credentials. The client asks for them under its own scheme names, and a
+            // NetworkCredential answers every one. Server, Port, User and Password must be set
+            // before Init; changing them later does not reach the client. With no User set the
+            // client sends without logging in.
+            if (!String.IsNullOrEmpty(User))
+                this.m_SmtpClient.Credentials = new NetworkCredential(User, Password);
 
             // Register for Async Callbacks.
             this.m_SmtpClient.SendCompleted += new SendCompletedEventHandler(SendCompletedCallBack);
@@ -95,7 +94,7 @@ namespace RENBEMEX.Mail.Protocol
                         catch (Exception e)
                         {
                             // Skip invalid address.
-                            Console.WriteLine("Error while sending mail to: [" + message.EmailTo[i].ToString() + "].");
+                            Console.WriteLine("Error while sending mail to: [" + message.EmailTo[i] + "].");
                             // A bad address is only written to the console and skipped, so a
                             // message can still go out with fewer recipients than listed.
                             continue;
@@ -115,7 +114,7 @@ namespace RENBEMEX.Mail.Protocol
                         catch (Exception e)
                         {
                             // Skip invalid address.
-                            Console.WriteLine("Error while sending mail CC: [" + message.EmailCC[i].ToString() + "].");
+                            Console.WriteLine("Error while sending mail CC: [" + message.EmailCC[i] + "].");
                             continue;
                         }
                     }
@@ -133,7 +132,7 @@ namespace RENBEMEX.Mail.Protocol
                         catch (Exception e)
                         {
                             // Skip invalid address.
-                            Console.WriteLine("Error while sending mail BCC: [" + message.EmailBCC[i].ToString() + "].");
+                            Console.WriteLine("Error while sending mail BCC: [" + message.EmailBCC[i] + "].");
                             continue;
                         }
                     }
@@ -182,6 +181,8 @@ namespace RENBEMEX.Mail.Protocol
 
         void IDisposable.Dispose()
         {
+            if (this.m_SmtpClient != null)
+                this.m_SmtpClient.Dispose();
         }
 
         public ISmtpResponseCallBack SmtpResponseCallBack
