@@ -118,7 +118,7 @@ namespace RENBEMEX.OMS.Common
 
    IChannel channel = FindChannel(channelKey);
    if (channel != null)
-    operResult = ((IChannelSender)channel).Send(obj, ePRIORITY);
+    operResult = channel.Send(obj, ePRIORITY);
 
    return operResult;
   }

@@ -134,17 +134,15 @@ namespace RENBEMEX.OMS.Common
             return false;
         }
 
-        public string GetIPAddress(string channelPath, int startIndex, int endIndex)
+        public string GetIPAddress(string channelPath, int startIndex, int length)
         {
-            string Ip = channelPath.Substring(startIndex, endIndex);
+            string Ip = channelPath.Substring(startIndex, length);
             return Ip.Substring(Ip.IndexOf(":") + 1);
         }
 
         private string GetChannelPath(string path)
         {
-            StringBuilder sbChannelPath = new StringBuilder();
-            sbChannelPath.Append("." + path.Substring(path.IndexOf("\\")));
-            return sbChannelPath.ToString();
+            return "." + path.Substring(path.IndexOf("\\"));
         }
 
         private MSMQChannelKey GetMSMQChannelKey(string path)
@@ -327,15 +325,14 @@ namespace RENBEMEX.OMS.Common
 		    		
 			try
 			{
-				MessageQueue MSMQ=MessageQueue.Create(m_QueuePath);
+				MessageQueue queue=MessageQueue.Create(m_QueuePath);
 				// Every user may send, peek and receive; anonymous network callers may only send.
 				// Deleting the queue and changing its permissions stay with its owner.
-				MSMQ.SetPermissions("EveryOne",MessageQueueAccessRights.GenericRead | MessageQueueAccessRights.GenericWrite,AccessControlEntryType.Allow);
-				MSMQ.SetPermissions("ANONYMOUS LOGON",MessageQueueAccessRights.WriteMessage,AccessControlEntryType.Allow);
+				queue.SetPermissions("EveryOne",MessageQueueAccessRights.GenericRead | MessageQueueAccessRights.GenericWrite,AccessControlEntryType.Allow);
+				queue.SetPermissions("ANONYMOUS LOGON",MessageQueueAccessRights.WriteMessage,AccessControlEntryType.Allow);
 				
-				MSMQ.Purge();			
-				MSMQ.Close();
-				MSMQ = null;
+				queue.Purge();			
+				queue.Close();
 				return true;
 			}
 			catch (MessageQueueException e)
@@ -392,9 +389,7 @@ namespace RENBEMEX.OMS.Common
       {
          get
          {
-            int count = -1;
-            count = m_MessageQueue.GetAllMessages().Length;
-            return count;
+            return m_MessageQueue.GetAllMessages().Length;
          }
       }
 
