@@ -739,9 +739,7 @@ namespace RENBEMEX.OMS.Common
 		{
 			// The threads are created but not started here; StartThread must be called before
 			// queued messages are processed.
-			AutoQueue autoQ = new AutoQueue(name, eQueueUseCount, eThreadUseCount);
-
-			return autoQ;
+			return new AutoQueue(name, eQueueUseCount, eThreadUseCount);
 		}
 		#endregion
 

@@ -22,7 +22,6 @@ namespace RENBEMEX.OMS.Common
         public ConsoleDataArgs(string data)
             : this(data, true)
         {
-            this.Data = data;
         }
         public ConsoleDataArgs(string data, bool newline)
         {

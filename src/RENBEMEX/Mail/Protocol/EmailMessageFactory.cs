@@ -1,5 +1,4 @@
 using System;
-using System.Messaging;
 
 namespace RENBEMEX.Mail.Protocol
 {

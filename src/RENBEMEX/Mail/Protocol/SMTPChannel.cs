@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Net.Mail;
-using System.Windows.Forms;
 using System.Net.Mime;
 
 namespace RENBEMEX.Mail.Protocol
