@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading;
 
 namespace RENBEMEX.OMS.Common
 {
@@ -45,7 +46,7 @@ namespace RENBEMEX.OMS.Common
             {
                 if (key == null) return null;
                 // A timeout of -1 waits forever for the lock.
-                rwlStore.AcquireReaderLock(-1);
+                rwlStore.AcquireReaderLock(Timeout.Infinite);
                 try
                 {
                     return m_StoreItemList[key];
@@ -57,7 +58,7 @@ namespace RENBEMEX.OMS.Common
             }
             set
             {
-                rwlStore.AcquireWriterLock(-1);
+                rwlStore.AcquireWriterLock(Timeout.Infinite);
                 try
                 {
                     m_StoreItemList[key] = value;
@@ -121,7 +122,7 @@ namespace RENBEMEX.OMS.Common
         // Get an item from the Store for a key
         public virtual object Get(System.Object key)
         {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try
             {
                 // get from the non lock hash
@@ -135,7 +136,7 @@ namespace RENBEMEX.OMS.Common
         // Adds an item into the hash
         public virtual void Add(System.Object key, System.Object storeItem)
         {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try
             {
                 // add into the non-lock hash
@@ -150,7 +151,7 @@ namespace RENBEMEX.OMS.Common
         // Get all the Items in the Store
         public virtual System.Object[] GetItemList()
         {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             System.Object[] listItems;
             try
             {
@@ -168,7 +169,7 @@ namespace RENBEMEX.OMS.Common
         // Returns the count of items in the Store
         public virtual int Count()
         {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try
             {
                 return m_StoreItemList.Count;
@@ -182,7 +183,7 @@ namespace RENBEMEX.OMS.Common
         // checks for an item in the hash
         public virtual bool Contains(System.Object key)
         {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try
             {
                 return m_StoreItemList.Contains(key);
@@ -196,7 +197,7 @@ namespace RENBEMEX.OMS.Common
         // removes an item from the Store
         public virtual void Remove(System.Object key)
         {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try
             {
                 m_StoreItemList.Remove(key);
@@ -210,7 +211,7 @@ namespace RENBEMEX.OMS.Common
         // clears the Store
         public void Clear()
         {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try
             {
                 m_StoreItemList.Clear();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading;
 
 namespace RENBEMEX.OMS.Common {
     /// <summary>
@@ -34,7 +35,7 @@ namespace RENBEMEX.OMS.Common {
                 // Count takes and releases its own lock before the read lock is taken, so the
                 // range check and the read are not atomic.
                 if (index >= 0 && index < this.Count()) {
-                    rwlStore.AcquireReaderLock(-1);
+                    rwlStore.AcquireReaderLock(Timeout.Infinite);
                     try {
                         return this.m_StoreItemList[index];
                     }
@@ -47,7 +48,7 @@ namespace RENBEMEX.OMS.Common {
             }
             // The setter has no range check; an out-of-range index throws from ArrayList.
             set {
-                rwlStore.AcquireWriterLock(-1);
+                rwlStore.AcquireWriterLock(Timeout.Infinite);
                 try {
                     this.m_StoreItemList[index] = value;
                 }
@@ -104,7 +105,7 @@ namespace RENBEMEX.OMS.Common {
         /// Unlike the indexer, an out-of-range position throws instead of returning null.
         /// </summary>
         public virtual object Get(int pos) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return m_StoreItemList[pos];
             }
@@ -115,7 +116,7 @@ namespace RENBEMEX.OMS.Common {
 
         public virtual int Add(object storeItem) {
             int index = 0;
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 index = m_StoreItemList.Add(storeItem);
             }
@@ -129,7 +130,7 @@ namespace RENBEMEX.OMS.Common {
         public virtual object[] GetItemList() {
             object[] list;
 
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 list = (object[])Array.CreateInstance(StoreType, m_StoreItemList.Count);
                 m_StoreItemList.CopyTo(list, 0);
@@ -148,7 +149,7 @@ namespace RENBEMEX.OMS.Common {
         public object[] GetItemList(int startPosition) {
             object[] list;
             int listcount;
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 listcount = m_StoreItemList.Count - startPosition;
                 if (listcount < 0) {
@@ -169,7 +170,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual int Count() {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return m_StoreItemList.Count;
             }
@@ -179,7 +180,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual bool Contains(object storeItem) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return m_StoreItemList.Contains(storeItem);
             }
@@ -189,7 +190,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual void Remove(object storeItem) {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 m_StoreItemList.Remove(storeItem);
             }
@@ -199,7 +200,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public void Clear() {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 m_StoreItemList.Clear();
             }
@@ -213,7 +214,7 @@ namespace RENBEMEX.OMS.Common {
         /// them.
         /// </summary>
         public int BinarySearch(object value) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.BinarySearch(value);
             }
@@ -223,7 +224,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public int BinarySearch(object value, IComparer comparer) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.BinarySearch(value, comparer);
             }
@@ -233,7 +234,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public int BinarySearch(int index, int count, object value, IComparer comparer) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.BinarySearch(index, count, value, comparer);
             }
@@ -243,7 +244,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public int IndexOf(object value) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.IndexOf(value);
             }
@@ -253,7 +254,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public int IndexOf(object value, int startIndex) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.IndexOf(value, startIndex);
             }
@@ -263,7 +264,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public int IndexOf(object value, int startIndex, int count) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return this.m_StoreItemList.IndexOf(value, startIndex, count);
             }
@@ -273,7 +274,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public void Insert(int index, object value) {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 this.m_StoreItemList.Insert(index, value);
             }
@@ -283,7 +284,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public void RemoveAt(int index) {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 this.m_StoreItemList.RemoveAt(index);
             }
@@ -293,7 +294,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public void TrimToSize() {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 this.m_StoreItemList.TrimToSize();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading;
 
 namespace RENBEMEX.OMS.Common {
     /// <summary>
@@ -117,7 +118,7 @@ namespace RENBEMEX.OMS.Common {
         public object this[object key] {
             get {
                 if (key != null) {
-                    rwlStore.AcquireReaderLock(-1);
+                    rwlStore.AcquireReaderLock(Timeout.Infinite);
                     try {
                         return m_StoreItemList[key];
                     }
@@ -129,7 +130,7 @@ namespace RENBEMEX.OMS.Common {
                     return null;
             }
             set {
-                rwlStore.AcquireWriterLock(-1);
+                rwlStore.AcquireWriterLock(Timeout.Infinite);
                 try {
                     ClearQuickList();
                     m_StoreItemList[key] = value;
@@ -155,7 +156,7 @@ namespace RENBEMEX.OMS.Common {
         /// </summary>
         public virtual object Get(object key) {
             object retItem;
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 retItem = SearchQuickList(key);
                 if (retItem == null) {
@@ -178,7 +179,7 @@ namespace RENBEMEX.OMS.Common {
         /// Hashtable.Add throws on a duplicate or null key.
         /// </summary>
         public virtual void Add(object key, object storeItem) {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 m_StoreItemList.Add(key, storeItem);
             }
@@ -190,7 +191,7 @@ namespace RENBEMEX.OMS.Common {
         public virtual object[] GetItemList() {
             object[] list;
 
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 // The array is created with the element type given at construction; values not of
                 // that type make CopyTo throw.
@@ -204,7 +205,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual int Count() {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return m_StoreItemList.Count;
             }
@@ -214,7 +215,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual bool Contains(object key) {
-            rwlStore.AcquireReaderLock(-1);
+            rwlStore.AcquireReaderLock(Timeout.Infinite);
             try {
                 return m_StoreItemList.Contains(key);
             }
@@ -224,7 +225,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public virtual void Remove(object key) {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 ClearQuickList();
                 m_StoreItemList.Remove(key);
@@ -235,7 +236,7 @@ namespace RENBEMEX.OMS.Common {
         }
 
         public void Clear() {
-            rwlStore.AcquireWriterLock(-1);
+            rwlStore.AcquireWriterLock(Timeout.Infinite);
             try {
                 ClearQuickList();
                 m_StoreItemList.Clear();
