@@ -36,12 +36,7 @@ namespace RENBEMEX.OMS.Common
 			{
 				if (index>=0 && index<this.Count() )
 				{
-					object o;
-					{
-						// The inner braces only scope the read; no lock is taken here.
-						o=this.m_StoreItemList[index];
-					}
-					return (o);
+					return this.m_StoreItemList[index];
 				}
 				else
 				{

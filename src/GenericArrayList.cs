@@ -43,7 +43,7 @@ namespace RENBEMEX.OMS.Common {
     #region Public Methods
 
     public void Add(T item) {
-      items.Add(item as T);
+      items.Add(item);
     }
 
     public T GetItem<V>(V id) {
@@ -60,7 +60,7 @@ namespace RENBEMEX.OMS.Common {
         // An out-of-range index yields null instead of throwing.
         if (index < 0 || index >= items.Count)
           return default(T);
-        return items[index] as T;
+        return items[index];
       }
     }
 

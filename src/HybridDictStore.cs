@@ -138,8 +138,7 @@ namespace RENBEMEX.OMS.Common
 		/// </summary>
 		public virtual object[] GetItemList()
 		{
-			object[] list;
-			list = (object[])Array.CreateInstance(StoreType,m_StoreItemList.Count);
+			object[] list = (object[])Array.CreateInstance(StoreType,m_StoreItemList.Count);
 			m_StoreItemList.Values.CopyTo(list,0);
 			return list;
 		}

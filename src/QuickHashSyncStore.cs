@@ -71,9 +71,7 @@ namespace RENBEMEX.OMS.Common {
 
                 // All slots are taken and the key is absent, so the next slot in ring order is
                 // replaced.
-                int rpos = GetPositionToAdd();
-                QuickItemHolder holder2 = QuickItemHolder.New(key, item);
-                quickList[rpos] = holder2;
+                quickList[GetPositionToAdd()] = QuickItemHolder.New(key, item);
 
                 return;
             }

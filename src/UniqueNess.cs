@@ -105,8 +105,7 @@ namespace RENBEMEX.OMS.Common {
         /// <param name="uniqueStr">Unique String.</param>
         /// <returns></returns>
         private bool UniqueStringTest(string uniqueStr) {
-            bool ret = false;
-            if (uniqueStr.Length != 5) {
+            if (uniqueStr.Length != CharArray.Length) {
                 throw new Exception("The unique string must be of 5 Digit.");
             }
 
@@ -121,9 +120,7 @@ namespace RENBEMEX.OMS.Common {
                 }
             }
 
-            ret = true;
-
-            return ret;
+            return true;
         }
 
         /// <summary>
@@ -181,9 +178,9 @@ namespace RENBEMEX.OMS.Common {
 
                             // Always true for a five-character code; the positions to the right,
                             // which held Z, are reset to 0.
-                            if ((i - 1) < 5) {
+                            if ((i - 1) < CharArray.Length) {
                                 //zero all the positions after that.
-                                for (int j = i; j < 5; j++) {
+                                for (int j = i; j < CharArray.Length; j++) {
                                     CharArray[j] = AllowedCharValues[0];
                                 }
                             }
