@@ -30,9 +30,9 @@ namespace RENBEMEX.OMS.Common {
       }
       // Both delimiters are treated alike, so "A=1;B=2" becomes the sequence A,1,B,2. Pairs are
       // assumed to alternate, and a trailing row delimiter adds an empty item.
-      char[] m_Delimeters = { m_RowDelim, m_FieldDelim };
+      char[] delimiters = { m_RowDelim, m_FieldDelim };
 
-      string[] nameValues = source.Split(m_Delimeters);
+      string[] nameValues = source.Split(delimiters);
 
       //if not equal to multiple of 2
       if (nameValues.Length % 2 != 0) {
@@ -59,7 +59,7 @@ namespace RENBEMEX.OMS.Common {
         String[] fields;
 
         foreach (String row in rows) {
-          if (row.Trim().ToString().Length == 0) {
+          if (row.Trim().Length == 0) {
             continue;
           }
           fields = row.Split(m_FieldDelim);
