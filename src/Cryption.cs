@@ -43,9 +43,7 @@ namespace RENBEMEX.OMS.Common
 				memStream.Close(); 
 				crypStream.Close(); 
 
-				string crypStr = Convert.ToBase64String(cipherBytes); 
-
-				return crypStr;
+				return Convert.ToBase64String(cipherBytes);
 
 			} 
 			catch 
@@ -82,9 +80,7 @@ namespace RENBEMEX.OMS.Common
 				memStream.Close(); 
 				crypStream.Close();
 
-				string clearStr = Encoding.UTF8.GetString(plainBytes, 0, DecryptedCount); 			
-				
-				return clearStr;
+				return Encoding.UTF8.GetString(plainBytes, 0, DecryptedCount);
 
 			} 
 			catch 
@@ -96,16 +92,13 @@ namespace RENBEMEX.OMS.Common
 
 		public static string Cryptic(string anyString, bool encrypt)
 		{
-			string plain="", crypt="";
 			if(encrypt) 
 			{
-				crypt= Encrypt(anyString);
-				return crypt;
+				return Encrypt(anyString);
 			}
 			else 
 			{
-				plain= Decrypt(anyString);
-				return plain;
+				return Decrypt(anyString);
 			}
 		}
 	}

@@ -119,8 +119,7 @@ namespace RENBEMEX.OMS.Common
 
         public static double GetPriceFactor(int MarketSegmentId, int Token)
         {
-            double retValue = System.Convert.ToDouble(PriceFactorCollection[ENCODE(MarketSegmentId, Token)]);
-            return retValue;
+            return System.Convert.ToDouble(PriceFactorCollection[ENCODE(MarketSegmentId, Token)]);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace RENBEMEX.OMS.Common {
 
         bool flagChangeCounter;
         private int m_SystemID;
-        private double intReal;
+        private double m_StampNo;
 
         public Stamping(DateTime stampDate, int systemID) {
             if (systemID >= 1 && systemID < 100)
@@ -56,13 +56,13 @@ namespace RENBEMEX.OMS.Common {
 
         public double StampNo {
             get {
-                return intReal;
+                return m_StampNo;
             }
             // Assigning a value continues numbering from it; the next GetCounter returns value
             // plus 1.
             set {
                 flagChangeCounter = false;
-                intReal = value;
+                m_StampNo = value;
             }
         }
 
@@ -74,10 +74,10 @@ namespace RENBEMEX.OMS.Common {
             strCounter.Append(number.ToString("00000000"));//8
 
             //totally 15 digits
-            double intReal = Convert.ToDouble(strCounter.ToString());
+            double stampNo = Convert.ToDouble(strCounter.ToString());
             strCounter.Length = 0;
 
-            return intReal;
+            return stampNo;
         }
 
         public double GetCounter() {
@@ -88,14 +88,14 @@ namespace RENBEMEX.OMS.Common {
                     // Any part of a day rounds up, so a time after midnight counts the next day.
                     int elaspedDays = Convert.ToInt32(Math.Ceiling(span.TotalDays));
 
-                    intReal = Formatting(SystemID, elaspedDays, m_StartCounter);
-                    return intReal;
+                    m_StampNo = Formatting(SystemID, elaspedDays, m_StartCounter);
+                    return m_StampNo;
                 }
                 else {
                     // Later calls just add 1, so the eight-digit counter field can roll into the
                     // day digits.
-                    intReal = intReal + 1;
-                    return intReal;
+                    m_StampNo = m_StampNo + 1;
+                    return m_StampNo;
                 }
             }
         }

@@ -7,7 +7,7 @@ namespace RENBEMEX.OMS.Common
  {
   // Generate the running counter in system
 	 private int m_Counter;
-	 private double intReal;
+	 private double m_StampNo;
 	 private DateTime StampDate = DateTime.Now;
 	 private object stamplock=new Object();
 
@@ -19,8 +19,8 @@ namespace RENBEMEX.OMS.Common
 	 {
 		StampDate = stampDate;
   int date = Convert.ToInt32(StampDate.ToString("yyyyMMdd"));
-		string hash = date.ToString() + m_Counter.ToString("0000000");
-		intReal = Convert.ToInt64(hash);
+		string start = date.ToString() + m_Counter.ToString("0000000");
+		m_StampNo = Convert.ToInt64(start);
 	 }
 	 public double StampNo
 	 {
@@ -29,7 +29,7 @@ namespace RENBEMEX.OMS.Common
 			 // Zero and negative values are ignored, so the current sequence can only be replaced
 			 // by a positive number.
 			 if(value > 0)
-				 intReal =  value;
+				 m_StampNo =  value;
 		 }
 	 }
 	 public double GetCounter()
@@ -40,8 +40,8 @@ namespace RENBEMEX.OMS.Common
    lock(stamplock)
    {
     // generate the stamp number
-    intReal++;
-    stamp = intReal;
+    m_StampNo++;
+    stamp = m_StampNo;
    }
    return stamp;
 	 }

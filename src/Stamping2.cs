@@ -12,7 +12,7 @@ namespace RENBEMEX.OMS.Common {
 
         bool flagChangeCounter;
         private int m_SystemID;
-        private double intReal;
+        private double m_StampNo;
 
         private int m_SettlementNo = 1;
         private DateTime m_StampDate = DateTime.Now;
@@ -92,11 +92,11 @@ namespace RENBEMEX.OMS.Common {
 
         public double StampNo {
             get {
-                return intReal;
+                return m_StampNo;
             }
             set {
                 flagChangeCounter = false;
-                intReal = value;
+                m_StampNo = value;
             }
         }
 
@@ -115,15 +115,15 @@ namespace RENBEMEX.OMS.Common {
                     strCounter.Append(m_StartCounter.ToString("0000000"));//7
 
                     //totally 15 digits
-                    intReal = Convert.ToDouble(strCounter.ToString());
+                    m_StampNo = Convert.ToDouble(strCounter.ToString());
 
-                    return intReal;
+                    return m_StampNo;
                 }
                 else {
                     // After the first number, each call adds 1; past 9999999 the counter carries
                     // into the system ID digits.
-                    intReal = intReal + 1;
-                    return intReal;
+                    m_StampNo = m_StampNo + 1;
+                    return m_StampNo;
                 }
             }
         }
