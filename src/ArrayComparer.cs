@@ -17,7 +17,7 @@ namespace RENBEMEX.OMS.Common
 			{
 				// Each lookup is a linear scan, so the whole comparison is O(n*m). An item present
 				// in both arrays produces no entry.
-				if(!ItemExits(item,newarray))
+				if(!ItemExists(item,newarray))
 				{
 					ArrayDiffItem diItem = new ArrayDiffItem(DiffType.Remove,item);
 					result.Add(diItem);
@@ -27,7 +27,7 @@ namespace RENBEMEX.OMS.Common
 			// check new Added Items
 			foreach(Object item in newarray)
 			{
-				if(!ItemExits(item,currentarray))
+				if(!ItemExists(item,currentarray))
 				{
 					ArrayDiffItem diItem = new ArrayDiffItem(DiffType.Add,item);
 					result.Add(diItem);
@@ -38,7 +38,7 @@ namespace RENBEMEX.OMS.Common
 		}
 
 
-		private bool ItemExits(Object o,System.Array array)
+		private bool ItemExists(Object o,System.Array array)
 		{
 			// if null
 			if(array == null)

@@ -40,13 +40,13 @@ namespace RENBEMEX.OMS.Common
         /// </summary>
         private object BytesToObject(byte[] byteArray, Type type)
         {
-            object SS = Activator.CreateInstance(type, true);
-            int size = Marshal.SizeOf(SS);
+            object obj = Activator.CreateInstance(type, true);
+            int size = Marshal.SizeOf(obj);
             IntPtr ptr = Marshal.AllocCoTaskMem(size);
             Marshal.Copy(byteArray, 0, ptr, byteArray.Length);
-            SS = Marshal.PtrToStructure(ptr, type);
+            obj = Marshal.PtrToStructure(ptr, type);
             Marshal.FreeCoTaskMem(ptr);
-            return SS;
+            return obj;
         }
         #endregion
 

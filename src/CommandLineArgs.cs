@@ -50,15 +50,15 @@ namespace RENBEMEX.OMS.Common
   /// </summary>
   void Populate()
   {
-   AppId			=	Convert.ToInt32((string) m_NameValuePairCollection["ID"]);
-   PSCId			=	Convert.ToInt32((string) m_NameValuePairCollection["PSCId"]);
-   ReceivePath	=	(string) m_NameValuePairCollection["RP"];
-   SendPath		=	(string) m_NameValuePairCollection["SP"];
-   DBServer		=	(string) m_NameValuePairCollection["DBServer"];
-   Database		=	(string) m_NameValuePairCollection["Database"];
-   User			=	(string) m_NameValuePairCollection["User"];
-   Password		=	(string) m_NameValuePairCollection["Password"];
-   PSCFlag        =   Convert.ToInt32((string)m_NameValuePairCollection["PSCFlag"]);
+   AppId			=	Convert.ToInt32(m_NameValuePairCollection["ID"]);
+   PSCId			=	Convert.ToInt32(m_NameValuePairCollection["PSCId"]);
+   ReceivePath	=	m_NameValuePairCollection["RP"];
+   SendPath		=	m_NameValuePairCollection["SP"];
+   DBServer		=	m_NameValuePairCollection["DBServer"];
+   Database		=	m_NameValuePairCollection["Database"];
+   User			=	m_NameValuePairCollection["User"];
+   Password		=	m_NameValuePairCollection["Password"];
+   PSCFlag        =   Convert.ToInt32(m_NameValuePairCollection["PSCFlag"]);
   }
   public void Parse(string[] s)
   {

@@ -2,7 +2,7 @@ using System;
 namespace RENBEMEX.OMS.Common
 {
  /// <summary>
- /// Summary description for OMSHostDBInfo.
+ /// Summary description for DBInfo.
  /// </summary>
  [Serializable]
  public class DBInfo
@@ -36,13 +36,13 @@ namespace RENBEMEX.OMS.Common
    {
     string[] item = itemPair.Split(new char[] {'='}, 2);
     if(item[0] == "SERVER")
-     dbInfoRet.ServerName = item[1].ToString();
+     dbInfoRet.ServerName = item[1];
     else if(item[0] == "DB")
-     dbInfoRet.Database = item[1].ToString();
+     dbInfoRet.Database = item[1];
     else if(item[0] == "USER")
-     dbInfoRet.UserId = item[1].ToString();
+     dbInfoRet.UserId = item[1];
     else if(item[0] == "PASS")
-     dbInfoRet.Password = item[1].ToString();
+     dbInfoRet.Password = item[1];
 
    }
    return dbInfoRet;

@@ -273,12 +273,12 @@ namespace RENBEMEX.OMS.Common
         public static byte[] ObjectToBytes(object o)
         {
             int size = Marshal.SizeOf(o);
-            byte[] D = new byte[size];
-            IntPtr I = Marshal.AllocCoTaskMem(size);
-            Marshal.StructureToPtr(o, I, false);
-            Marshal.Copy(I, D, 0, size);
-            Marshal.FreeCoTaskMem(I);
-            return D;
+            byte[] bytes = new byte[size];
+            IntPtr buffer = Marshal.AllocCoTaskMem(size);
+            Marshal.StructureToPtr(o, buffer, false);
+            Marshal.Copy(buffer, bytes, 0, size);
+            Marshal.FreeCoTaskMem(buffer);
+            return bytes;
         }
         /// <summary>
         /// byteArray must not be longer than the marshalled size of type, because the copy uses the
@@ -287,13 +287,13 @@ namespace RENBEMEX.OMS.Common
         /// </summary>
         public static object BytesToObject(byte[] byteArray, Type type)
         {
-            object SS = Activator.CreateInstance(type, true);
-            int size = Marshal.SizeOf(SS);
+            object obj = Activator.CreateInstance(type, true);
+            int size = Marshal.SizeOf(obj);
             IntPtr ptr = Marshal.AllocCoTaskMem(size);
             Marshal.Copy(byteArray, 0, ptr, byteArray.Length);
-            SS = Marshal.PtrToStructure(ptr, type);
+            obj = Marshal.PtrToStructure(ptr, type);
             Marshal.FreeCoTaskMem(ptr);
-            return SS;
+            return obj;
         }
 
 

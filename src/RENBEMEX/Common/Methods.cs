@@ -26,9 +26,9 @@ namespace RENBEMEX.Common
                 return true;
             }
 
-            string stopLossQty = s.ToString();
+            string text = s.ToString();
 
-            if (stopLossQty.Length == 0)
+            if (text.Length == 0)
             {
                 return true;
             }
@@ -232,8 +232,7 @@ namespace RENBEMEX.Common
         
         public static DateTime GetDateTime(int Seconds)
         {
-            DateTime date = DateTime.Parse("01-01-1980");
-            return date.AddSeconds((double)Seconds);
+            return FromTime.AddSeconds(Seconds);
         }
 
         public static string FormatDate(string formatStyle, DateTime dateToFormat, bool upper)
@@ -244,7 +243,7 @@ namespace RENBEMEX.Common
             {
                 return res.ToUpper();
             }
-            return (res.ToString());
+            return res;
         }
 
         public static string FormatDate(string formatStyle, int ticks, bool upper)
@@ -255,7 +254,7 @@ namespace RENBEMEX.Common
             {
                 return res.ToUpper();
             }
-            return (res.ToString());
+            return res;
         }
         
         public static string FormatPrice(object o, int places)
@@ -292,8 +291,7 @@ namespace RENBEMEX.Common
         {
             // Example: 2 places gives "0.00"; zero places gives "0.", which prints no decimals.
             string data = new string('0', places);
-            string res = "0." + data;
-            return res;
+            return "0." + data;
         }
 
         public static double InThousands(object val)
