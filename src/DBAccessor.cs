@@ -75,7 +75,7 @@ namespace RENBEMEX.OMS.Common
    catch(Exception excp)
    {
     Console.WriteLine("Exception "+excp.Message);
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Connection Fail");
    }
   }
@@ -197,7 +197,7 @@ namespace RENBEMEX.OMS.Common
     QueryAdapter.Fill(queryData);
    }catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Error in Execution of Query ");
    }
    TempCommand = null;
@@ -232,7 +232,7 @@ namespace RENBEMEX.OMS.Common
     ReadCommand = TempCommand.ExecuteReader();
    }catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Error in Exection of Query");
    }
    TempCommand = null;
@@ -262,7 +262,7 @@ namespace RENBEMEX.OMS.Common
     TempCommand.ExecuteNonQuery();
    }catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Error in Execution on Non-Query");
    }
    TempCommand = null;
@@ -291,7 +291,7 @@ namespace RENBEMEX.OMS.Common
 
    }catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Error");
    }
    TempCommand = null;
@@ -322,7 +322,7 @@ namespace RENBEMEX.OMS.Common
    }
    catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Update Fail");
    }
    commandObj = null;
@@ -377,7 +377,7 @@ namespace RENBEMEX.OMS.Common
     TempCommand.ExecuteNonQuery();
    }catch(Exception excp)
    {
-    ErrorString = excp.Message.ToString();
+    ErrorString = excp.Message;
     throw new DBException(excp, "Error in Execution on Non-Query for UpdateBCastExgMessages");
    }
    TempCommand = null;

@@ -273,12 +273,12 @@ namespace RENBEMEX.OMS.Common
         public static byte[] ObjectToBytes(object o)
         {
             int size = Marshal.SizeOf(o);
-            byte[] bytes = new byte[size];
-            IntPtr buffer = Marshal.AllocCoTaskMem(size);
-            Marshal.StructureToPtr(o, buffer, false);
-            Marshal.Copy(buffer, bytes, 0, size);
-            Marshal.FreeCoTaskMem(buffer);
-            return bytes;
+            byte[] byteArray = new byte[size];
+            IntPtr ptr = Marshal.AllocCoTaskMem(size);
+            Marshal.StructureToPtr(o, ptr, false);
+            Marshal.Copy(ptr, byteArray, 0, size);
+            Marshal.FreeCoTaskMem(ptr);
+            return byteArray;
         }
         /// <summary>
         /// byteArray must not be longer than the marshalled size of type, because the copy uses the
