@@ -89,7 +89,7 @@ namespace RENBEMEX.OMS.Common
         {
             Notifier.Notify(((Exception)error.ExceptionObject).Message);
             Notifier.Notify(((Exception)error.ExceptionObject).StackTrace);
-            raiseDelegate((Exception)(error.ExceptionObject));
+            raiseDelegate((Exception)error.ExceptionObject);
         }
 
         private static void raiseDelegate(Exception _error)

@@ -61,7 +61,7 @@ namespace RENBEMEX.OMS.Common
 
 		private bool Notify(object sender, PRIORITY priority, object toWrite)
 		{
-			LogHolder logHolder = ((LogHolder)(toWrite));            
+			LogHolder logHolder = (LogHolder)toWrite;            
 			TraceLogger.BufferLog(logHolder.ToString());
 			m_BufferCount ++;
 

@@ -941,8 +941,7 @@ namespace RENBEMEX.OMS.Common
 
 		private string GetProcessName()
 		{
-			string s = System.Diagnostics.Process.GetCurrentProcess().MainModule.ModuleName;
-			return s;
+			return System.Diagnostics.Process.GetCurrentProcess().MainModule.ModuleName;
 		}
 
 		//for the MRU list

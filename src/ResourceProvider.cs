@@ -40,8 +40,6 @@ namespace RENBEMEX.OMS.Common
                 {
                     Bitmap bitmap = (Bitmap)Image.FromFile(iconFiles[i]);
                     m_IconStore.Add(fileName, bitmap);
-
-                    file = null;
                 }
 			}
 		}
