@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using System.Threading;
-using System.Text;
 using System.Messaging;
 using System.Net;
 using System.Collections;
