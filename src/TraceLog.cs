@@ -66,7 +66,7 @@ namespace RENBEMEX.OMS.Common {
             set {
                 if (value != null && value.Trim().Length != 0) {
                     m_FileName = value;
-                    if (!InitializeComponent())
+                    if (!OpenLogFile())
                         m_FileName = "";
                 }
             }
@@ -77,7 +77,7 @@ namespace RENBEMEX.OMS.Common {
         /// Initializes the instance of this class i.e. TraceLog instance.
         /// </summary>
         /// <returns></returns>
-        private bool InitializeComponent() {
+        private bool OpenLogFile() {
             try {
                 if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(LogFileName))))
                     Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(LogFileName)));
