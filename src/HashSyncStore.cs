@@ -45,7 +45,6 @@ namespace RENBEMEX.OMS.Common
             get
             {
                 if (key == null) return null;
-                // A timeout of -1 waits forever for the lock.
                 rwlStore.AcquireReaderLock(Timeout.Infinite);
                 try
                 {
