@@ -15,8 +15,7 @@ namespace RENBEMEX.OMS.Common {
     /// <summary>
     /// One counter object is shared by every getter, and each call rewrites its category, counter
     /// and instance before reading it. Calls from two threads at once can therefore read each
-    /// other's counter, and a caller must not depend on the previous reading surviving the next
-    /// call.
+    /// other's counter.
     /// </summary>
     private PerformanceCounter m_PerformanceCounter;
 
